@@ -1,0 +1,7 @@
+public enum Adventurer
+{
+    Happy,
+    Taoyuan,
+    ColdFront,
+    YanFemale
+}

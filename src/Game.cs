@@ -1,0 +1,8 @@
+public enum Game
+{
+    Meum,
+    InGame,
+    Fail,
+    Win,
+    Pause
+}

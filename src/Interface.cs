@@ -1,0 +1,6 @@
+public enum Interface
+{
+    Logo,
+    Home,
+    Loading
+}

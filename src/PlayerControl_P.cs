@@ -1,0 +1,269 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PlayerControl_P : MonoBehaviour
+{
+    [HideInInspector]
+    public static int jumpCount = 0;
+
+    public GameObject ammoEffect;
+    public Sprite[] sprites;
+    public Image sprite1;
+    public Image sprite2;
+    public Image sprite3;
+    public GameObject effect_WuDi;
+
+    public GameObject panelWin;
+
+    [HideInInspector]
+    public Animator anim;
+    public AudioClip clip;
+    private Rigidbody rb;
+    private Vector2 tempX;
+    private float timer;
+    private AudioSource audio;
+
+    [HideInInspector]
+    public int life = 3;
+
+    private float moveSpeed = 1200f;
+    private float JumpSpeed = 1300f;
+    private bool isMove = true;
+    private bool isAttack = true;
+    private bool isTrue = true;
+    private float gravity = -35f;
+
+    void Start()
+    {
+        rb = GetComponent<Rigidbody>();
+        audio = GameObject.Find("GameManager").GetComponent<AudioManager>().audio;
+        anim = GameObject.Find("Player_P/Idle").GetComponent<Animator>();
+    }
+
+    void FixedUpdate()
+    {
+        if(API.game == Game.Game)
+        {
+            if (isMove)
+            {
+                Physics.gravity = new Vector3(0, gravity, 0);
+                MoveHandle();
+            }
+
+            if (!rb.useGravity)
+            {
+                rb.useGravity = true;
+            }
+
+            if (anim.GetCurrentAnimatorStateInfo(0).IsName("Attack"))
+            {
+                isMove = false;
+                if (!ammoEffect.activeSelf)
+                {
+                    ammoEffect.SetActive(true);
+                }
+
+            }
+            else
+            {
+                isMove = true;
+                ammoEffect.SetActive(false);
+            }
+
+            if (!isAttack)
+            {
+                timer += Time.deltaTime;
+                if (timer > 0.2f)
+                {
+                    timer = 0;
+                    isAttack = true;
+                }
+            }
+
+            if (life <= 0)
+            {
+                API.game = Game.Fail;
+            }
+
+        }
+
+        if(API.game == Game.Fail)
+        {
+            rb.useGravity = false;
+            if (!anim.GetCurrentAnimatorStateInfo(0).IsName("Death"))
+            {
+                anim.SetBool("Death", true);
+
+            }
+        }
+
+        if (API.game == Game.Win)
+        {
+            panelWin.SetActive(true);
+        }
+
+        if (!isTrue)
+        {
+            timer += Time.deltaTime;
+            effect_WuDi.SetActive(true);
+            if (timer >= 2)
+            {
+                effect_WuDi.SetActive(false);
+                isTrue = true;
+                timer = 0;
+            }
+        }
+
+        switch (life)
+        {
+            case 0:
+                sprite1.sprite = sprites[1];
+                sprite2.sprite = sprites[1];
+                sprite3.sprite = sprites[1];
+                break;
+            case 1:
+                sprite1.sprite = sprites[0];
+                sprite2.sprite = sprites[1];
+                sprite3.sprite = sprites[1];
+                break;
+            case 2:
+                sprite1.sprite = sprites[0];
+                sprite2.sprite = sprites[0];
+                sprite3.sprite = sprites[1];
+                break;
+            case 3:
+                sprite1.sprite = sprites[0];
+                sprite2.sprite = sprites[0];
+                sprite3.sprite = sprites[0];
+                break;
+            default:
+                break;
+        }
+    }
+        private void MoveHandle()
+    {
+        if (tempX.x > 0.1f)
+        {
+            rb.AddForce(Vector2.right * tempX.x * moveSpeed * Time.deltaTime);
+            transform.rotation = Quaternion.Euler(0, 0, 0);
+        }
+        else if (tempX.x < 0f && tempX.x != 0)
+        {
+            rb.AddForce(Vector2.left * -tempX.x * moveSpeed * Time.deltaTime);
+            transform.rotation = Quaternion.Euler(0, 180, 0);
+        }
+
+        if (Mathf.Abs(tempX.x) > 0.1f)
+        {
+            anim.SetBool("IsRun", true);
+        }
+        
+    }
+
+    public void OnMove(Vector2 vector2)
+    {
+        if (vector2.x > 0.1f)
+        {
+            tempX = vector2;
+        }
+        else if (vector2.x < 0.1f)
+        {
+            tempX = vector2;
+
+        }
+        else
+        {
+            tempX = Vector2.zero;
+        }
+    }
+
+    public void OnMoveEnd()
+    {
+        tempX = Vector3.zero;
+        anim.SetBool("IsRun", false);
+    }
+
+    public void OnJump()
+    {
+        if (jumpCount < 2 && API.game == Game.Game)
+        {
+
+            if (jumpCount == 0)
+            {
+                rb.AddForce(Vector2.up * JumpSpeed);
+
+            }
+            else if (jumpCount == 1)
+            {
+                rb.AddForce(Vector2.up * (JumpSpeed / 2));
+
+            }
+
+            anim.SetTrigger("Jump");
+            audio.PlayOneShot(clip);
+
+            jumpCount++;
+
+        }
+    }
+
+    public void OnAttack()
+    {
+        if (isAttack && API.game == Game.Game)
+        {
+            isAttack = false;
+            anim.SetTrigger("Attack");
+        }
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if(other.tag == "Enemy")
+        {
+           if(isTrue)
+            {
+                life--;
+                isTrue = false;
+            }
+        }
+
+        if(other.tag == "Stabs")
+        {
+            life -= 3;
+        }
+
+        if(other.tag == "Darts")
+        {
+            if (isTrue)
+            {
+                life--;
+                isTrue = false;
+            }
+        }
+
+        if(other.tag == "Win")
+        {
+            if (isTrue)
+            {
+                API.game = Game.Win;
+            }
+        }
+
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+   
+        if(collision.collider.tag == "Stab")
+        {
+            if (isTrue)
+            {
+                life--;
+                isTrue = false;
+            }
+        }
+        
+    }
+
+
+}

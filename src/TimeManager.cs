@@ -1,0 +1,258 @@
+using Common.Model;
+using Common.Net;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class TimeManager : MonoBehaviour {
+
+    public Sprite[] sprites;
+    public Image image;
+    public Text text;
+    public Text text1;
+    public Text text2;
+    public Text text3;
+    public GameObject panelEnd;
+    public Text endText;
+    public GameObject panelPause;
+    public GameObject happy;
+    public GameObject taoyuan;
+    public GameObject coldFront;
+    public GameObject yanFemale;
+    public Text txtLife;
+    public Text txtGold;
+   
+
+    public Text txt_Resurrection;
+    private Vector3 vector3;
+    private PlayerControl player;
+
+    private float timer;
+    private float menuTimer;
+    private float m_timer;
+    private int num1;
+    private int num2;
+    private int num3;
+    private float recTimer = 9f;
+   
+
+    private RoleRequest roleRequest;
+    private LevelTimeRequest levelTimeRequest;
+
+    private bool one = true;
+    private int count;
+    
+    void Awake() {
+        switch (API.adventurer) {
+            case Adventurer.Happy:
+                happy.SetActive(true);
+                break;
+            case Adventurer.Taoyuan:
+                taoyuan.SetActive(true);
+                break;
+            case Adventurer.ColdFront:
+                coldFront.SetActive(true);
+                break;
+            case Adventurer.YanFemale:
+                yanFemale.SetActive(true);
+                break;
+            default:
+                happy.SetActive(true);
+                break;
+        }
+      
+    }
+
+	void Start () {
+        API.rename = false;
+        player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerControl>();
+
+        roleRequest = GetComponent<RoleRequest>();
+        levelTimeRequest = GetComponent<LevelTimeRequest>();
+        API.game = Game.Meum;
+        timer = 0;
+        menuTimer = 0;
+        num1 = 0;
+        num2 = 0;
+        num3 = 0;
+       
+    }
+	
+	void Update () {
+
+        txtLife.text = API.role.Life.ToString();
+        if(API.game == Game.Meum) {
+            panelPause.SetActive(false);
+            if (!image.gameObject.activeSelf) {
+                image.gameObject.SetActive(true);
+            }
+            menuTimer += Time.deltaTime;
+            if (menuTimer >= 0f && menuTimer < 1f) {
+                image.sprite = sprites[0];
+            } else if (menuTimer >= 1f && menuTimer < 2f) {
+                image.sprite = sprites[1];
+            } else if (menuTimer >= 2f && menuTimer < 3f) {
+                image.sprite = sprites[2];
+            } else if (menuTimer >= 3f && menuTimer < 4f) {
+                image.sprite = sprites[3];
+            } else if (menuTimer >= 4f) {
+                API.game = Game.Game;
+                menuTimer = 0f;
+            }
+        }
+        if (API.game == Game.Game) {
+            panelPause.SetActive(false);
+            image.gameObject.SetActive(false);
+            timer += Time.deltaTime;
+            m_timer += Time.deltaTime;
+            if (timer >= 60f) {
+                num1 += 1;
+                timer = 0f;
+            } else {
+                num2 = (int)(timer/10 % 10);
+                num3 = (int)(timer % 10);
+            }
+
+            text.text = (num1/10 % 10).ToString();
+            text1.text = (num1 % 10).ToString();
+            text2.text = num2.ToString();
+            text3.text = num3.ToString();
+        }
+        if (API.game == Game.Pause) {
+            panelPause.SetActive(true);
+        }
+        if (API.game == Game.Fail) {
+            panelPause.SetActive(false);
+            panelEnd.SetActive(true);
+            endText.text = m_timer.ToString();
+            int m_gold = ((int)m_timer/3);
+            txtGold.text = m_gold.ToString();
+            if (one) {
+                UpdateLevelTime(API.user, GetDouble(m_timer));
+                UpdateRoleGold(API.user, m_gold);
+                one = false;
+            }
+            vector3 = player.gameObject.transform.position;
+            recTimer -= Time.deltaTime;
+            txt_Resurrection.text = "(" + (int)recTimer + ")";
+
+            if (recTimer < 0) {
+                recTimer = 0;
+                SceneManager.LoadScene(2);
+            }
+
+        }
+       
+	}
+
+    public void UpdateLevelTime(User user, double num) {
+        LevelTime levelTime = new LevelTime();
+        levelTime.Id = API.levelTime.Id;
+        levelTime.User = user;
+        levelTime.UserName = API.role.Name;
+
+        if (num > API.levelTime.level1_0) {
+            levelTime.level1_0 = num;
+        } else {
+            levelTime.level1_0 = API.levelTime.level1_0;
+        }
+        levelTime.level1_1 = API.levelTime.level1_1;
+        levelTime.level1_2 = API.levelTime.level1_2;
+        levelTime.level1_3 = API.levelTime.level1_3;
+        levelTime.level1_4 = API.levelTime.level1_4;
+        levelTime.level1_5 = API.levelTime.level1_5;
+
+        levelTimeRequest.UpdateLevelTime(levelTime);
+
+    }
+
+    public void UpdateRoleGold(User user, int num) {
+        Role m_role = new Role();
+        m_role.Id = API.role.Id;
+        m_role.Life = API.role.Life;
+        m_role.Gold = API.role.Gold + num;
+        m_role.Diamond = API.role.Diamond;
+        m_role.User = user;
+        m_role.Name = API.role.Name;
+        m_role.Head = API.role.Head;
+
+        roleRequest.UpdateRole(m_role);
+    }
+
+    public void OnAgainClick() {
+        if (API.role.Life > 0) {
+            UpdateRole(API.user);
+            SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+
+        }
+     
+
+    }
+
+    private void UpdateRole(User user) {
+        Role m_role = new Role();
+        m_role.Id = API.role.Id;
+        m_role.Life = API.role.Life - 1;
+        m_role.Gold = API.role.Gold;
+        m_role.Diamond = API.role.Diamond;
+        m_role.User = user;
+        m_role.Name = API.role.Name;
+        m_role.Head = API.role.Head;
+
+        roleRequest.UpdateRole(m_role);
+    }
+
+    public void OnBackClick()
+    {
+        SceneManager.LoadScene(2);
+
+    }
+
+    public void OnPauseClick() {
+        API.game = Game.Pause;
+    }
+    public void OnContinueClick() {
+        API.game = Game.Meum;
+    }
+
+    private double GetDouble(float num) {
+        string head = string.Format("{0:F3}", num);
+        double number =double.Parse(head);
+        return number;
+    }
+
+    public void OnResurrectionClick() {
+        if (recTimer > 0 && API.role.Diamond >= 10 && count < 3) {
+            R_UpdateRole(API.user);
+            count++;
+
+            player.num = 5f;
+            player.isTrue = false;
+            recTimer = 9f;
+            player.gameObject.GetComponent<Rigidbody>().useGravity = true;
+            player.life = 3;
+            player.anim.SetBool("Death", false);
+            vector3.y += 0.1f;
+            player.gameObject.transform.position = vector3;
+            panelEnd.SetActive(false);
+            API.game = Game.Game;
+            one = true;
+
+
+        }
+
+    }
+
+    private void R_UpdateRole(User user) {
+        Role m_role = new Role();
+        m_role.Id = API.role.Id;
+        m_role.Life = API.role.Life;
+        m_role.Gold = API.role.Gold;
+        m_role.Diamond = API.role.Diamond - 10;
+        m_role.User = user;
+        m_role.Name = API.role.Name;
+        m_role.Head = API.role.Head;
+
+        roleRequest.UpdateRole(m_role);
+    }
+}
