@@ -24,19 +24,19 @@ public class AdventurerRequest : Request
                 switch (operationResponse.Parameters.GetParameter<SubCode>(ParameterCode.SubCode, false))
                 {
                     case SubCode.Add:
-                        API.m_adventurer = operationResponse.Parameters.GetParameter<Adventurer>(ParameterCode.adventurers, true);
+                        API.m_adventurer = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
                         break;
                     case SubCode.Select:
-                        API.m_adventurer = operationResponse.Parameters.GetParameter<Adventurer>(ParameterCode.adventurers, true);
+                        API.m_adventurer = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
                         break;
                     case SubCode.Update:
-                        API.m_adventurer = operationResponse.Parameters.GetParameter<Adventurer>(ParameterCode.adventurers, true);
+                        API.m_adventurer = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
                         break;
                 }
                 break;
         }
     }
-    public void AddAdventurer(Adventurer adventurer)
+    public void AddAdventurer(Common.Model.Adventurer adventurer)
     {
         Dictionary<byte, object> d = new Dictionary<byte, object>();
         d.Add((byte)ParameterCode.SubCode, SubCode.Add);
@@ -49,7 +49,7 @@ public class AdventurerRequest : Request
         d.Add((byte)ParameterCode.SubCode, SubCode.Select);
         PhotonEngine.Instance.SendRequest(OpCode, d);
     }
-    public void UpdateAdventurer(Adventurer adventurer)
+    public void UpdateAdventurer(Common.Model.Adventurer adventurer)
     {
         Dictionary<byte, object> d = new Dictionary<byte, object>();
         d.Add((byte)ParameterCode.adventurers, JsonMapper.ToJson(adventurer));

@@ -1,7 +1,7 @@
 public enum Game
 {
     Meum,
-    InGame,
+    Game,
     Fail,
     Win,
     Pause

@@ -77,7 +77,7 @@ public class RegisterPanel : UnityEngine.MonoBehaviour
 
             registerMessage.text = "注册成功";
         }
-        else if (returnCode == Common.ReturnCode.Fail)
+        else if (returnCode == Common.ReturnCode.Failed)
         {
             registerMessage.text = "注册失败";
         }

@@ -1,5 +1,4 @@
 using Common.Model;
-using Common.Net;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -145,7 +144,7 @@ public class TimeManager : MonoBehaviour {
        
 	}
 
-    public void UpdateLevelTime(User user, double num) {
+    public void UpdateLevelTime(Common.Model.User user, double num) {
         LevelTime levelTime = new LevelTime();
         levelTime.Id = API.levelTime.Id;
         levelTime.User = user;
@@ -166,7 +165,7 @@ public class TimeManager : MonoBehaviour {
 
     }
 
-    public void UpdateRoleGold(User user, int num) {
+    public void UpdateRoleGold(Common.Model.User user, int num) {
         Role m_role = new Role();
         m_role.Id = API.role.Id;
         m_role.Life = API.role.Life;
@@ -189,7 +188,7 @@ public class TimeManager : MonoBehaviour {
 
     }
 
-    private void UpdateRole(User user) {
+    private void UpdateRole(Common.Model.User user) {
         Role m_role = new Role();
         m_role.Id = API.role.Id;
         m_role.Life = API.role.Life - 1;
@@ -243,7 +242,7 @@ public class TimeManager : MonoBehaviour {
 
     }
 
-    private void R_UpdateRole(User user) {
+    private void R_UpdateRole(Common.Model.User user) {
         Role m_role = new Role();
         m_role.Id = API.role.Id;
         m_role.Life = API.role.Life;

@@ -5,6 +5,12 @@ using Common;
 
 public class VersionRequest : Request
 {
+    public override void Start()
+    {
+        base.Start();
+        DefaultRequest();
+    }
+
     public override void DefaultRequest()
     {
         string version = Application.version;
