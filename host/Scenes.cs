@@ -1,0 +1,141 @@
+// The scenes' builders: each makes in code the objects a scene of the game holds, with the names,
+// tags, OpCodes and references its scripts look up, and placeholder sprites, clips and texts.
+using System.Linq;
+using System.Reflection;
+using Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void Register(GameHost host)
+        {
+            Engine.AddScene(0, () => One(host.server));
+            Engine.AddScene(1, Logo);
+        }
+
+        static GameObject Obj(string name, Transform parent = null, bool active = true)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent);
+            go.SetActive(active);
+            return go;
+        }
+
+        static T Ui<T>(string name, Transform parent) where T : Component, new() => Obj(name, parent).AddComponent<T>();
+
+        static T Request<T>(GameObject go, OperationCode code) where T : Request, new()
+        {
+            var request = go.AddComponent<T>();
+            request.OpCode = code;
+            return request;
+        }
+
+        static Sprite Placeholder(string name) => new Sprite { name = name };
+
+        static Sprite[] Placeholders(string name, int count) => Enumerable.Range(0, count).Select(i => Placeholder(name + i)).ToArray();
+
+        static AudioClip Clip(string name, int seconds) => AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
+
+        /// <summary>Fills the component's unset public fields of UI types with new child objects named after the fields (GameObjects start hidden).</summary>
+        static void Fill(Component c, Transform parent)
+        {
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.GetValue(c) == null))
+            {
+                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Obj(f.Name, parent, false));
+                else if (f.FieldType.Namespace == "UnityEngine.UI") f.SetValue(c, Obj(f.Name, parent).AddComponent(f.FieldType));
+                else if (f.FieldType == typeof(Sprite)) f.SetValue(c, Placeholder(f.Name));
+                else if (f.FieldType == typeof(AudioClip)) f.SetValue(c, Clip(f.Name, 1));
+            }
+        }
+
+        // 0 "One": the GameManager that lives through every scene.
+        static void One(string server)
+        {
+            var manager = Obj("GameManager");
+            manager.AddComponent<PhotonEngine>().serverAddress = server;
+            var exitPanel = Obj("ExitPanel");
+            exitPanel.AddComponent<ExitEvent>();
+            Ui<Button>("Determine", exitPanel.transform);
+            Ui<Button>("Cancel", exitPanel.transform);
+            manager.AddComponent<Exit>().exitPanel = Engine.Prefab(exitPanel);
+            manager.AddComponent<AudioSource>();
+            manager.AddComponent<AudioSource>();
+            manager.AddComponent<AudioManager>().clips = new[] { Clip("Music0", 60), Clip("Music1", 90), Clip("Music2", 120) };
+        }
+
+        // 1 "Logo": logo, login, register, forgotten password, loading.
+        static void Logo()
+        {
+            var events = Obj("EventManager");
+            var logoManager = events.AddComponent<LogoManager>();
+            var levelRequest = Request<LevelRequest>(events, OperationCode.Level);
+            var levelTimeRequest = Request<LevelTimeRequest>(events, OperationCode.LevelTime);
+            var adventurerRequest = Request<AdventurerRequest>(events, OperationCode.Adventurer);
+            Request<VersionRequest>(events, OperationCode.Version);
+            var versionPanel = Obj("VersionPanel");
+            versionPanel.AddComponent<VersionEvent>();
+            Ui<Button>("Button", versionPanel.transform);
+            events.AddComponent<Version>().versionPanel = Engine.Prefab(versionPanel);
+
+            var canvas = Obj("Canvas").transform;
+            logoManager.logo = Obj("Logo", canvas);
+            Ui<Image>("LogoImage", logoManager.logo.transform);
+            logoManager.home = Obj("Home", canvas);
+            var home = logoManager.home.transform;
+            logoManager.btnVisitor = Ui<Button>("BtnVisitor", home).gameObject;
+            logoManager.btnLogin = Ui<Button>("BtnLogin", home).gameObject;
+            logoManager.btnRegedit = Ui<Button>("BtnRegedit", home).gameObject;
+            logoManager.btnStart = Ui<Button>("BtnStart", home).gameObject;
+            logoManager.toggle = Ui<Toggle>("Toggle", home);
+            logoManager.toggle.isOn = true;
+            logoManager.text = Ui<Text>("Agreement", home);
+            logoManager.txt = new TextAsset("用户协议");
+            logoManager.loading = Obj("Loading", canvas);
+            var loading = logoManager.loading.transform;
+            logoManager.slider = Ui<Image>("Slider", loading);
+            logoManager.slider.fillAmount = 0;
+            logoManager.blue = Obj("Blue", loading);
+            logoManager.green = Obj("Green", loading, false);
+            logoManager.sprites = Placeholders("digit", 10);
+            Fill(logoManager, loading);
+
+            var roleObject = Obj("RolePanel", canvas);
+            var rolePanel = roleObject.AddComponent<RolePanel>();
+            Request<RoleRequest>(roleObject, OperationCode.Role);
+            rolePanel.logoManager = logoManager;
+            logoManager.rolePanel = rolePanel;
+
+            var loginObject = Obj("LoginPanel", canvas, false);
+            var loginPanel = loginObject.AddComponent<LoginPanel>();
+            Request<LoginRequest>(loginObject, OperationCode.Login);
+            loginPanel.logoManager = logoManager;
+            loginPanel.rolePanel = rolePanel;
+            Fill(loginPanel, loginObject.transform);
+
+            var registerObject = Obj("RegisterPanel", canvas, false);
+            var registerPanel = registerObject.AddComponent<RegisterPanel>();
+            Request<RegisterRequest>(registerObject, OperationCode.Register);
+            registerPanel.loginUsernameIF = loginPanel.usernameIF;
+            registerPanel.loginPasswordIF = loginPanel.passwordIF;
+            registerPanel.logoManager = logoManager;
+            registerPanel.btnVisitor = logoManager.btnVisitor;
+            registerPanel.btnLogin = logoManager.btnLogin;
+            registerPanel.rolePanel = rolePanel;
+            registerPanel.levelRequest = levelRequest;
+            registerPanel.levelTimeRequest = levelTimeRequest;
+            registerPanel.adventurerRequest = adventurerRequest;
+            registerPanel.loginPanel = loginObject;
+            Fill(registerPanel, registerObject.transform);
+
+            var forgetObject = Obj("ForgetPanel", canvas, false);
+            var forgetPanel = forgetObject.AddComponent<ForgetPanel>();
+            Request<ForgetRequest>(forgetObject, OperationCode.Forget);
+            forgetPanel.loginPanel = loginObject;
+            forgetPanel.logoManager = logoManager;
+            Fill(forgetPanel, forgetObject.transform);
+        }
+    }
+}
