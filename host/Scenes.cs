@@ -14,6 +14,7 @@ namespace Host
         {
             Engine.AddScene(0, () => One(host.server));
             Engine.AddScene(1, Logo);
+            Engine.AddScene(2, Home);
         }
 
         static GameObject Obj(string name, Transform parent = null, bool active = true)
@@ -136,6 +137,42 @@ namespace Host
             forgetPanel.loginPanel = loginObject;
             forgetPanel.logoManager = logoManager;
             Fill(forgetPanel, forgetObject.transform);
+        }
+
+        // 2 "Home": the role, its panels, ranking, adventurers, shop, and the ways into the game.
+        static void Home()
+        {
+            var managerObject = Obj("HomeManager");
+            var manager = managerObject.AddComponent<HomeManager>();
+            Request<RoleRequest>(managerObject, OperationCode.Role);
+            var levelTimeRequest = Request<LevelTimeRequest>(managerObject, OperationCode.LevelTime);
+            Request<AdventurerRequest>(managerObject, OperationCode.Adventurer);
+            var alipay = managerObject.AddComponent<AlipayUI>();
+            manager.sprites = Placeholders("star", 4);
+            manager.headSprites = Placeholders("head", 6);
+            manager.backMusicSprites = Placeholders("sound", 2);
+
+            var canvas = Obj("Canvas").transform;
+            manager.home = Obj("Home", canvas);
+            manager.panelRankingList = Obj("Panel_RankingList", canvas, false);
+            levelTimeRequest.texts = Enumerable.Range(1, 200).Select(i => Ui<Text>("Rank" + i, manager.panelRankingList.transform)).ToArray();
+            manager.panelShop = Obj("Panel_Shop", canvas, false);
+            alipay.payInfos = new[] { 1, 6, 15, 30, 50, 100 }.Select(m => new PayInfo { money = m, title = m + "元" }).ToList();
+            alipay.buttons = alipay.payInfos.Select(p => Ui<Button>("Pay" + p.money, manager.panelShop.transform)).ToList();
+            manager.panelSelectAdventurer = Obj("Panel_SelectAdventurer", canvas, false);
+            var select = manager.panelSelectAdventurer.transform;
+            var group = Ui<ToggleGroup>("ToogleGroup", select);
+            foreach (var name in new[] { "Toggle", "Toggle1", "Toggle2", "Toggle3" })
+                Ui<Toggle>(name, group.transform).group = group;
+            group.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
+            manager.btnPlay = Ui<Button>("btnPlay", select);
+            manager.btnDiamondBuy = Obj("btnDiamondBuy", select);
+            manager.btnGoldBuy = Obj("btnGoldBuy", select);
+            manager.txt_Adventurer = Ui<Text>("txt_Adventurer", select);
+            Fill(manager, manager.home.transform);
+            foreach (var panel in new[] { manager.panelPersonal, manager.panelPersonal_Information, manager.panelBackpack, manager.panelSet,
+                manager.panelGift, manager.panelAnnouncement, manager.panel1, manager.panel2 })
+                panel.transform.SetParent(canvas);
         }
     }
 }

@@ -29,11 +29,10 @@ namespace Game.Tests
         public void Start()
         {
             foreach (var type in new[] { typeof(API), typeof(PhotonEngine), typeof(PlayerControl), typeof(PlayerControl_P) })
-            {
-                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
-            }
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public))
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            API.isOne = true;
+            API.returnCode = Common.ReturnCode.Failed;
             AndroidJavaClass.currentActivity = new AndroidJavaObject();
             host = new GameHost(output) { server = "127.0.0.1:" + server.Port, data = data };
             host.Start();
@@ -58,6 +57,15 @@ namespace Game.Tests
                 "type Canvas/RegisterPanel/usernameIF " + name, "type Canvas/RegisterPanel/passwordIF " + password,
                 "type Canvas/RegisterPanel/forgetIF answer", "send Canvas/RegisterPanel OnRegisterButton", "wait 0.1",
                 "send Canvas/LoginPanel OnLoginButton", "wait 2.5");
+            Assert.Equal(2, Engine.activeScene);
+            return this;
+        }
+
+        /// <summary>Starts the game anew and logs in with the saved user (the start button), ending on the home scene.</summary>
+        public Play Relogin()
+        {
+            Start();
+            Do("wait 2.1", "send EventManager OnButton", "wait 2.5");
             Assert.Equal(2, Engine.activeScene);
             return this;
         }
