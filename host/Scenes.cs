@@ -15,6 +15,9 @@ namespace Host
             Engine.AddScene(0, () => One(host.server));
             Engine.AddScene(1, Logo);
             Engine.AddScene(2, Home);
+            Engine.AddScene(3, Endless);
+            for (int level = 4; level <= 13; level++)
+                Engine.AddScene(level, Level);
         }
 
         static GameObject Obj(string name, Transform parent = null, bool active = true)
@@ -32,6 +35,16 @@ namespace Host
             var request = go.AddComponent<T>();
             request.OpCode = code;
             return request;
+        }
+
+        /// <summary>An object with a collider, for the host's touch and hit commands.</summary>
+        static GameObject Body(string name, Transform parent, string tag, float x = 0, float y = 0)
+        {
+            var go = Obj(name, parent);
+            go.tag = tag;
+            go.AddComponent<BoxCollider>();
+            go.transform.position = new Vector3(x, y, 0);
+            return go;
         }
 
         static Sprite Placeholder(string name) => new Sprite { name = name };
@@ -173,6 +186,153 @@ namespace Host
             foreach (var panel in new[] { manager.panelPersonal, manager.panelPersonal_Information, manager.panelBackpack, manager.panelSet,
                 manager.panelGift, manager.panelAnnouncement, manager.panel1, manager.panel2 })
                 panel.transform.SetParent(canvas);
+        }
+
+        /// <summary>The player: tag Player, a body, its animated model "Idle" and a foot that touches the ground.</summary>
+        static GameObject Player(string name)
+        {
+            var player = Body(name, null, "Player", 0, 1);
+            player.AddComponent<Rigidbody>();
+            Obj("Idle", player.transform).AddComponent<Animator>();
+            Body("Foot", player.transform, "Untagged", 0, 0.5f);
+            return player;
+        }
+
+        /// <summary>The adventurers' models under the player, hidden until the scene's manager shows the chosen one.</summary>
+        static GameObject[] Models(GameObject player) =>
+            new[] { "Happy", "Taoyuan", "ColdFront", "YanFemale" }.Select(n => Obj(n, player.transform, false)).ToArray();
+
+        static Camera MainCamera()
+        {
+            var camera = Obj("Main Camera");
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0, 3, -10);
+            return camera.AddComponent<Camera>();
+        }
+
+        /// <summary>A section of the climb: spikes that sink and rise, and a trigger that spawns the next section above.</summary>
+        static GameObject Section(string name)
+        {
+            var section = Obj(name);
+            Body("Spawn", section.transform, "Untagged", 0, 10).AddComponent<SimpleSpawn>();
+            var stab = Obj("Stab", section.transform);
+            stab.tag = "Stab";
+            stab.transform.position = new Vector3(2, 5, 0);
+            stab.AddComponent<CapsuleCollider>();
+            stab.AddComponent<StabMove>();
+            return section;
+        }
+
+        // 3 "Game": the endless climb.
+        static void Endless()
+        {
+            for (int i = 0; i < 10; i++)
+                Engine.AddResource("Simple_" + i, Engine.Prefab(Section("Simple_" + i)));
+            var player = Player("Player");
+            var control = player.AddComponent<PlayerControl>();
+            player.transform.Find("Foot").gameObject.AddComponent<JumpCountRes>();
+            control.sprites = Placeholders("life", 2);
+            control.effect_WuDi = Obj("effect_WuDi", player.transform, false);
+            var models = Models(player);
+
+            var managerObject = Obj("TimeManager");
+            var manager = managerObject.AddComponent<TimeManager>();
+            Request<RoleRequest>(managerObject, OperationCode.Role);
+            Request<LevelTimeRequest>(managerObject, OperationCode.LevelTime);
+            (manager.happy, manager.taoyuan, manager.coldFront, manager.yanFemale) = (models[0], models[1], models[2], models[3]);
+            manager.sprites = new[] { Placeholder("3"), Placeholder("2"), Placeholder("1"), Placeholder("GO") };
+            var canvas = Obj("Canvas").transform;
+            Fill(manager, canvas);
+            Fill(control, canvas);
+
+            MainCamera().gameObject.AddComponent<CamerFollow>().target = player.transform;
+            Obj("BackGround").AddComponent<BackGround>();
+            Obj("MediumBackGround").AddComponent<MediumBackGround>();
+            var back = Obj("BackFollow");
+            back.transform.position = new Vector3(0, 5, 5);
+            back.AddComponent<BackFollow>().target = player.transform;
+            Body("Ground", null, "Untagged", 0, 0);
+            var stabs = Body("Stabs", null, "Stabs", 0, -5);
+            stabs.AddComponent<Rigidbody>().useGravity = false;
+            stabs.AddComponent<StabsMove>();
+
+            var section = Section("Simple");
+            var stabX = Obj("StabX", section.transform);
+            stabX.tag = "Stab";
+            stabX.transform.position = new Vector3(-3, 3, 0);
+            stabX.transform.rotation = Quaternion.Euler(0, 0, 90);
+            stabX.AddComponent<CapsuleCollider>();
+            stabX.AddComponent<StabMoveX>();
+            var dart = Body("Dart", null, "Darts");
+            dart.AddComponent<DartsMove>().vector = Vector3.right;
+            var spawn = Obj("DartsSpawn", section.transform);
+            spawn.transform.position = new Vector3(-5, 7, 0);
+            spawn.AddComponent<DartsSpawn>().m_gameObject = Engine.Prefab(dart);
+        }
+
+        // 4..13 "Game_P_1".."Game_P_10": the levels.
+        static void Level()
+        {
+            var player = Player("Player_P");
+            var control = player.AddComponent<PlayerControl_P>();
+            player.transform.Find("Foot").gameObject.AddComponent<JumpCountRes_P>();
+            control.sprites = Placeholders("life", 2);
+            control.effect_WuDi = Obj("effect_WuDi", player.transform, false);
+            control.ammoEffect = Obj("ammoEffect", player.transform, false);
+            var models = Models(player);
+
+            var effect = Obj("HitEffect");
+            effect.AddComponent<ParticleSystem>().duration = 0.5f;
+            effect.AddComponent<AutoDestructParticleSystem>();
+            var ammo = Body("Ammo", null, "Ammo");
+            ammo.AddComponent<AmmoMove>().effect = Engine.Prefab(effect);
+            ammo.AddComponent<AmmoDestroy>();
+            var idle = player.transform.Find("Idle");
+            var attack = idle.gameObject.AddComponent<AttackEvent>();
+            attack.ammoSpawn = Obj("AmmoSpawn", idle).transform;
+            attack.ammo = Engine.Prefab(ammo);
+
+            var managerObject = Obj("TimeManager_P");
+            var manager = managerObject.AddComponent<TimeManager_P>();
+            Request<LevelRequest>(managerObject, OperationCode.Level);
+            Request<RoleRequest>(managerObject, OperationCode.Role);
+            (manager.happy, manager.taoyuan, manager.coldFront, manager.yanFemale) = (models[0], models[1], models[2], models[3]);
+            manager.sprites = new[] { Placeholder("3"), Placeholder("2"), Placeholder("1"), Placeholder("GO") };
+            manager.sprite = Placeholder("star");
+            var canvas = Obj("Canvas").transform;
+            Fill(manager, canvas);
+            Fill(control, canvas);
+            MainCamera().gameObject.AddComponent<CamerFollow_P>().target = player.transform;
+
+            Body("Left", null, "Left", -10);
+            Body("Right", null, "Right", 10);
+            Body("Cactus", null, "Cactus", 3).AddComponent<CactusMove>();
+            Body("Mummy", null, "Enemy", 5).AddComponent<MummyMove>();
+            var scorpion = Body("Scorpion", null, "Enemy", 7);
+            var scorpionAnimator = scorpion.AddComponent<Animator>();
+            scorpionAnimator.defaultState = "Run";
+            scorpion.AddComponent<ScorpionMove>().anim = scorpionAnimator;
+            var sting = Body("Sting", null, "Enemy");
+            sting.AddComponent<AmmoMove>();
+            var shoot = scorpion.AddComponent<AttackEvent1>();
+            shoot.ammoSpawn = scorpion.transform;
+            shoot.ammo = Engine.Prefab(sting);
+            Body("Attack", null, "Attack", 8);
+            Body("Stab", null, "Stab", 12);
+            Body("Stabs", null, "Stabs", 14);
+            Body("Generate", null, "Generate", 0, -1);
+            Body("Win", null, "Win", 20);
+            var stone = Body("Stone", null, "Untagged");
+            stone.AddComponent<Rigidbody>();
+            stone.AddComponent<StoneMove>();
+            var stones = Obj("StoneSpawn");
+            stones.transform.position = new Vector3(15, 10, 0);
+            stones.AddComponent<StoneSpawn>().stone = Engine.Prefab(stone);
+            var dart = Body("Dart", null, "Darts");
+            dart.AddComponent<DartsMove_P>().vector = Vector3.left;
+            var darts = Obj("DartsSpawn");
+            darts.transform.position = new Vector3(18, 1, 0);
+            darts.AddComponent<DartsSpawn>().m_gameObject = Engine.Prefab(dart);
         }
     }
 }

@@ -3,7 +3,7 @@ using Common;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests
+namespace Tests
 {
     public class AccountTests
     {

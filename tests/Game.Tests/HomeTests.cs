@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-namespace Game.Tests
+namespace Tests
 {
     public class HomeTests
     {
@@ -24,6 +24,10 @@ namespace Game.Tests
             play.Do("wait 0.02");
             Assert.Equal("head2", Play.Get<Image>("Canvas/Home/head_P").sprite.name);
             Assert.Equal("star3", Play.Get<Image>("Canvas/Home/level1_10").sprite.name);
+            play.Do("send HomeManager OnSceneToGameClick", "wait 0.04", "send TimeManager OnBackClick", "wait 0.04");
+            Assert.Equal(2, Engine.activeScene);
+            Assert.False(Play.Find("Canvas/panelAnnouncement").activeSelf);
+            Assert.False(Play.Get<Button>("Canvas/Home/btnRename").interactable);
 
             play.Relogin();
             Assert.False(Play.Get<Button>("Canvas/Home/btnRename").interactable);

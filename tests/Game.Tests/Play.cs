@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace Game.Tests
+namespace Tests
 {
     /// <summary>One run of the game through the host, against a server stand-in on a free loopback port.</summary>
     public class Play : IDisposable
