@@ -37,6 +37,7 @@ public class CactusMove : MonoBehaviour {
             if(timer_1 >= 0.7f)
             {
                 isLife = true;
+                timer_1 = 0;
             }
         }
 	}

@@ -39,6 +39,7 @@ public class MummyMove : MonoBehaviour
             if (timer_1 >= 0.7f)
             {
                 isLife = true;
+                timer_1 = 0;
             }
         }
     }

@@ -31,6 +31,7 @@ public class ScorpionMove : MonoBehaviour {
             if (timer_1 >= 0.7f)
             {
                 isLife = true;
+                timer_1 = 0;
             }
         }
     }

@@ -77,8 +77,12 @@ namespace Tests
             play.Do("wait 0.8", "send Player_P OnAttack", "wait 0.04", "touch Cactus Ammo", "wait 0.04");
             Assert.Null(Play.Find("Cactus"));
             Assert.Equal(1, API.count);
-            for (int i = 0; i < 10; i++)
-                play.Do("wait 0.3", "send Player_P OnAttack", "wait 0.04", "touch Scorpion Ammo", "wait 0.4");
+            string[] shot = { "wait 0.3", "send Player_P OnAttack", "wait 0.04", "touch Scorpion Ammo" };
+            play.Do(shot).Do("wait 0.8").Do(shot).Do(shot).Do("wait 0.4");
+            for (int i = 0; i < 7; i++)
+                play.Do(shot).Do("wait 0.4");
+            Assert.NotNull(Play.Find("Scorpion"));
+            play.Do(shot).Do("wait 0.04");
             Assert.Null(Play.Find("Scorpion"));
             Assert.Equal(2, API.count);
         }
