@@ -22,12 +22,6 @@ namespace ExitGames.Client.Photon
         void OnEvent(EventData eventData);
     }
 
-    public class OperationRequest
-    {
-        public byte OperationCode;
-        public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-    }
-
     public class OperationResponse
     {
         public byte OperationCode;
