@@ -85,17 +85,17 @@ namespace UnityEngine
             return t?.gameObject;
         }
 
-        static List<MonoBehaviour> Running(bool needStarted) => SceneObjects().Where(o => o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<MonoBehaviour>())
-            .Where(b => b.enabled && (!needStarted || b.started)).ToList();
+        /// <summary>The components of type T on the objects active in the scene.</summary>
+        static List<T> Active<T>() => SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+
+        static List<MonoBehaviour> Running(bool needStarted) => Active<MonoBehaviour>().Where(b => b.enabled && (!needStarted || b.started)).ToList();
 
         /// <summary>Awake for every new behaviour of an active object, then Start for each enabled one.</summary>
         public static void Settle()
         {
             for (int round = 0; round < 100; round++)
             {
-                var sleeping = SceneObjects().Where(o => o.activeInHierarchy)
-                    .SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => !b.awoken).ToList();
+                var sleeping = Active<MonoBehaviour>().Where(b => !b.awoken).ToList();
                 foreach (var b in sleeping)
                 {
                     b.awoken = true;
@@ -116,12 +116,12 @@ namespace UnityEngine
         {
             Settle();
             Each("FixedUpdate");
-            foreach (var rb in SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
+            foreach (var rb in Active<Rigidbody>())
                 rb.Step(Time.fixedDeltaTime);
             Each("Update");
             StepCoroutines();
             Each("LateUpdate");
-            foreach (var c in SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).ToList())
+            foreach (var c in Active<Component>())
                 c.Tick(Time.deltaTime);
             keysDown.Clear();
             Time.time += Time.deltaTime;
