@@ -107,13 +107,14 @@ namespace Host
             return new object[] { text };
         }
 
-        /// <summary>Prints the active objects under the root (or all), with what each shows.</summary>
+        /// <summary>Prints the active objects at and under the root (or all), with what each shows and where those outside the UI stand.</summary>
         void Show(GameObject root)
         {
-            var objects = root == null ? Engine.SceneObjects() : Engine.SceneObjects().Where(o => Path(o).StartsWith(Path(root)));
+            var objects = root == null ? Engine.SceneObjects() : Engine.SceneObjects().Where(o => Path(o) == Path(root) || Path(o).StartsWith(Path(root) + "/"));
             foreach (var go in objects.Where(o => o.activeInHierarchy))
             {
                 string line = Path(go);
+                if (!(line + "/").StartsWith("Canvas/")) line += " at " + go.transform.position;
                 foreach (var c in go.GetComponents<Component>())
                 {
                     switch (c)
@@ -123,7 +124,7 @@ namespace Host
                         case Image i: line += " sprite=" + (i.sprite == null ? "none" : i.sprite.name); break;
                         case Toggle g: line += " toggle=" + (g.isOn ? "on" : "off"); break;
                         case Button b: line += b.interactable ? " button" : " button(disabled)"; break;
-                        case Rigidbody _: line += " at " + go.transform.position; break;
+                        case Animator a: line += " anim=" + a.current; break;
                     }
                 }
                 output.WriteLine(line);
