@@ -37,6 +37,12 @@ namespace Host
             return request;
         }
 
+        /// <summary>Puts the widgets a script fills for one panel inside that panel, to show and hide with it.</summary>
+        static void Into(GameObject panel, params Component[] widgets)
+        {
+            foreach (var w in widgets) w.transform.SetParent(panel.transform);
+        }
+
         /// <summary>An object with a collider, for the host's touch and hit commands.</summary>
         static GameObject Body(string name, Transform parent, string tag, float x = 0, float y = 0)
         {
@@ -96,7 +102,7 @@ namespace Host
 
             var canvas = Obj("Canvas").transform;
             logoManager.logo = Obj("Logo", canvas);
-            Ui<Image>("LogoImage", logoManager.logo.transform);
+            Ui<Image>("LogoImage", logoManager.logo.transform).color = new Color(1, 1, 1, 0);
             logoManager.home = Obj("Home", canvas);
             var home = logoManager.home.transform;
             logoManager.btnVisitor = Ui<Button>("BtnVisitor", home).gameObject;
@@ -186,6 +192,8 @@ namespace Host
             foreach (var panel in new[] { manager.panelPersonal, manager.panelPersonal_Information, manager.panelBackpack, manager.panelSet,
                 manager.panelGift, manager.panelAnnouncement, manager.panel1, manager.panel2 })
                 panel.transform.SetParent(canvas);
+            Into(manager.panelSet, manager.imgBackMusic, manager.imgSoundEffect);
+            Into(manager.panelPersonal_Information, manager.userName_P, manager.head_P, manager.userName_Up, manager.btnRename);
         }
 
         /// <summary>The player: tag Player, a body, its animated model "Idle" and a foot that touches the ground.</summary>
@@ -244,6 +252,7 @@ namespace Host
             var canvas = Obj("Canvas").transform;
             Fill(manager, canvas);
             Fill(control, canvas);
+            Into(manager.panelEnd, manager.endText, manager.txtGold, manager.txt_Resurrection);
 
             MainCamera().gameObject.AddComponent<CamerFollow>().target = player.transform;
             Obj("BackGround").AddComponent<BackGround>();
@@ -302,18 +311,27 @@ namespace Host
             var canvas = Obj("Canvas").transform;
             Fill(manager, canvas);
             Fill(control, canvas);
+            Into(manager.endPanel, manager.txt_Resurrection);
+            Into(control.panelWin, manager.star1.transform, manager.star2.transform, manager.star3.transform,
+                manager.starText1.transform, manager.starText2.transform, manager.starText3.transform, manager.txt_Gold, manager.txt_Life);
             MainCamera().gameObject.AddComponent<CamerFollow_P>().target = player.transform;
 
             Body("Left", null, "Left", -10);
             Body("Right", null, "Right", 10);
             Body("Cactus", null, "Cactus", 3).AddComponent<CactusMove>();
             Body("Mummy", null, "Enemy", 5).AddComponent<MummyMove>();
+            // With these, thirteen enemies that die from ammo: the third star takes 13 kills.
+            for (int i = 1; i <= 5; i++)
+            {
+                Body("Cactus" + i, null, "Cactus", -1.8f * i).AddComponent<CactusMove>();
+                Body("Mummy" + i, null, "Enemy", 1 - 1.8f * i).AddComponent<MummyMove>();
+            }
             var scorpion = Body("Scorpion", null, "Enemy", 7);
             var scorpionAnimator = scorpion.AddComponent<Animator>();
             scorpionAnimator.defaultState = "Run";
             scorpion.AddComponent<ScorpionMove>().anim = scorpionAnimator;
             var sting = Body("Sting", null, "Enemy");
-            sting.AddComponent<AmmoMove>();
+            sting.AddComponent<AmmoMove>().effect = Engine.Prefab(effect);
             var shoot = scorpion.AddComponent<AttackEvent1>();
             shoot.ammoSpawn = scorpion.transform;
             shoot.ammo = Engine.Prefab(sting);

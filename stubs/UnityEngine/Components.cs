@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): physics, animation, sound, particles and camera,
 // reduced to the state the scripts read. Nothing is rendered or heard, and nothing collides by itself:
 // the host delivers contacts through Engine.Contact.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -51,16 +52,27 @@ namespace UnityEngine
         public string defaultState = "Idle";
         public string state;
         float clipLeft;
+        readonly List<string> bools = new List<string>();
 
         public string current => state ?? defaultState;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = current };
 
+        /// <summary>A bool set to the value it has changes nothing; one set true becomes the state.</summary>
         public void SetBool(string name, bool value)
         {
-            if (value) state = name;
-            else if (state == name) state = null;
-            clipLeft = 0;
+            if (value == bools.Contains(name)) return;
+            if (value)
+            {
+                bools.Add(name);
+                state = name;
+                clipLeft = 0;
+            }
+            else
+            {
+                bools.Remove(name);
+                if (state == name) state = bools.LastOrDefault();
+            }
         }
 
         /// <summary>Plays the clip for 0.5 s and sends its animation event to the object's components.</summary>
@@ -75,7 +87,7 @@ namespace UnityEngine
         {
             if (clipLeft <= 0) return;
             clipLeft -= deltaTime;
-            if (clipLeft <= 0) state = null;
+            if (clipLeft <= 0) state = bools.LastOrDefault();
         }
     }
 

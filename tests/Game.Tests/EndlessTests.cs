@@ -143,9 +143,9 @@ namespace Tests
         public void DeathShowsTimeAndGoldSavesTheBestOnceAndOffersResurrection()
         {
             using var play = Endless("fox").Do("wait 34", "touch Stabs Player", "wait 0.1");
-            Assert.Equal("(8)", play.Text("Canvas/txt_Resurrection"));
-            Assert.StartsWith("30", play.Text("Canvas/endText"));
-            Assert.Equal("10", play.Text("Canvas/txtGold"));
+            Assert.Equal("(8)", play.Text("Canvas/panelEnd/txt_Resurrection"));
+            Assert.StartsWith("30", play.Text("Canvas/panelEnd/endText"));
+            Assert.Equal("10", play.Text("Canvas/panelEnd/txtGold"));
             Assert.True(Play.Find("Canvas/panelEnd").activeSelf);
             play.Do("wait 1");
             Assert.Equal(30, (double)play.server.RecordOf(OperationCode.LevelTime, "fox")["level1_0"], 0);
@@ -165,7 +165,7 @@ namespace Tests
             Assert.Equal(Game.Fail, API.game);
             play.Do("wait 1");
             Assert.Equal(1000, (double)play.server.RecordOf(OperationCode.LevelTime, "fox")["level1_0"], 0);
-            Assert.Equal(10 + int.Parse(play.Text("Canvas/txtGold")), (int)play.server.RecordOf(OperationCode.Role, "fox")["Gold"]);
+            Assert.Equal(10 + int.Parse(play.Text("Canvas/panelEnd/txtGold")), (int)play.server.RecordOf(OperationCode.Role, "fox")["Gold"]);
             play.Do("send TimeManager OnResurrectionClick", "wait 5.1", "touch Stabs Player", "wait 0.1", "send TimeManager OnResurrectionClick", "wait 5.1", "touch Stabs Player", "wait 0.1", "send TimeManager OnResurrectionClick");
             Assert.Equal(Game.Fail, API.game);
             Assert.Equal(5, (int)play.server.RecordOf(OperationCode.Role, "fox")["Diamond"]);

@@ -15,22 +15,22 @@ namespace Tests
             using var play = new Play().Login("gina");
             play.Do("wait 0.02");
             Assert.Equal(("20", "0", "0", "gina", "gina"), (play.Text("Canvas/Home/txtLife"), play.Text("Canvas/Home/txtGold"),
-                play.Text("Canvas/Home/txtDiamond"), play.Text("Canvas/Home/userName"), play.Text("Canvas/Home/userName_P")));
+                play.Text("Canvas/Home/txtDiamond"), play.Text("Canvas/Home/userName"), play.Text("Canvas/panelPersonal_Information/userName_P")));
             Assert.True(Play.Find("Canvas/panelAnnouncement").activeSelf);
-            Assert.True(Play.Get<Button>("Canvas/Home/btnRename").interactable);
+            Assert.True(Play.Get<Button>("Canvas/panelPersonal_Information/btnRename").interactable);
             Assert.True(Play.Find("Canvas/panel1").activeSelf && Play.Find("Canvas/panel2").activeSelf);
             API.role.Head = 2;
             API.level.level1_10 = 3;
             play.Do("wait 0.02");
-            Assert.Equal("head2", Play.Get<Image>("Canvas/Home/head_P").sprite.name);
+            Assert.Equal("head2", Play.Get<Image>("Canvas/panelPersonal_Information/head_P").sprite.name);
             Assert.Equal("star3", Play.Get<Image>("Canvas/Home/level1_10").sprite.name);
             play.Do("send HomeManager OnSceneToGameClick", "wait 0.04", "send TimeManager OnBackClick", "wait 0.04");
             Assert.Equal(2, Engine.activeScene);
             Assert.False(Play.Find("Canvas/panelAnnouncement").activeSelf);
-            Assert.False(Play.Get<Button>("Canvas/Home/btnRename").interactable);
+            Assert.False(Play.Get<Button>("Canvas/panelPersonal_Information/btnRename").interactable);
 
             play.Relogin();
-            Assert.False(Play.Get<Button>("Canvas/Home/btnRename").interactable);
+            Assert.False(Play.Get<Button>("Canvas/panelPersonal_Information/btnRename").interactable);
             Assert.False(Play.Find("Canvas/panel1").activeSelf);
         }
 
@@ -59,27 +59,27 @@ namespace Tests
             var sources = Play.Find("GameManager").GetComponents<AudioSource>();
             sources[1].mute = true;
             play.Do("send HomeManager OnSetClick");
-            Assert.Equal("sound1", Play.Get<Image>("Canvas/Home/imgBackMusic").sprite.name);
-            Assert.Equal("sound0", Play.Get<Image>("Canvas/Home/imgSoundEffect").sprite.name);
+            Assert.Equal("sound1", Play.Get<Image>("Canvas/panelSet/imgBackMusic").sprite.name);
+            Assert.Equal("sound0", Play.Get<Image>("Canvas/panelSet/imgSoundEffect").sprite.name);
             sources[1].mute = false;
             play.Do("send HomeManager OnBackMusicClick");
             Assert.True(sources[0].mute);
             Assert.False(sources[1].mute);
-            Assert.Equal("sound0", Play.Get<Image>("Canvas/Home/imgBackMusic").sprite.name);
+            Assert.Equal("sound0", Play.Get<Image>("Canvas/panelSet/imgBackMusic").sprite.name);
             play.Do("send HomeManager OnBackMusicClick", "send HomeManager OnSoundEffectClick");
             Assert.False(sources[0].mute);
             Assert.True(sources[1].mute);
-            Assert.Equal("sound0", Play.Get<Image>("Canvas/Home/imgSoundEffect").sprite.name);
+            Assert.Equal("sound0", Play.Get<Image>("Canvas/panelSet/imgSoundEffect").sprite.name);
         }
 
         [Fact]
         public void RenameTakesOneToThirteenCharactersAndHeadChangesOnTheServer()
         {
             using var play = new Play().Login("jack");
-            play.Do("type Canvas/Home/userName_Up ", "send HomeManager OnRenameClick", "type Canvas/Home/userName_Up abcdefghijklmn",
+            play.Do("type Canvas/panelPersonal_Information/userName_Up ", "send HomeManager OnRenameClick", "type Canvas/panelPersonal_Information/userName_Up abcdefghijklmn",
                 "send HomeManager OnRenameClick", "wait 0.02");
             Assert.Equal("jack", (string)play.server.RecordOf(OperationCode.Role, "jack")["Name"]);
-            play.Do("type Canvas/Home/userName_Up Jackie", "send HomeManager OnRenameClick", "wait 0.04");
+            play.Do("type Canvas/panelPersonal_Information/userName_Up Jackie", "send HomeManager OnRenameClick", "wait 0.04");
             Assert.Equal("Jackie", (string)play.server.RecordOf(OperationCode.Role, "jack")["Name"]);
             Assert.Equal("Jackie", play.Text("Canvas/Home/userName"));
             play.Do("send HomeManager OnHeadClick 4", "wait 0.04");

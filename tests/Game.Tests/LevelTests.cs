@@ -1,3 +1,4 @@
+using System.Linq;
 using Common;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,7 +42,7 @@ namespace Tests
             Assert.True(Play.Find("Player_P/ammoEffect").activeSelf);
             var ammo = Play.Find("Ammo");
             Assert.NotNull(ammo);
-            Assert.Single(System.Linq.Enumerable.Where(Engine.SceneObjects(), o => o.name == "Ammo"));
+            Assert.Single(Engine.SceneObjects(), o => o.name == "Ammo");
             play.Do("send Player_P OnMove 1 0", "wait 0.1");
             Assert.Equal(0, Play.Get<Rigidbody>("Player_P").velocity.x, 3);
             play.Do("wait 0.5");
@@ -49,11 +50,18 @@ namespace Tests
             Assert.False(Play.Find("Player_P/ammoEffect").activeSelf);
             Assert.True(Play.Get<Rigidbody>("Player_P").velocity.x > 0);
 
-            play.Do("send Player_P OnAttack", "wait 0.04", "touch Ammo Cactus", "wait 0.02");
+            play.Do("send Player_P OnAttack", "wait 0.04");
+            float running = Play.Get<Rigidbody>("Player_P").velocity.x;
+            play.Do("wait 0.2");
+            Assert.Equal("Attack", Play.Get<Animator>("Player_P/Idle").current);
+            Assert.True(Play.Find("Player_P/ammoEffect").activeSelf);
+            Assert.Equal(running, Play.Get<Rigidbody>("Player_P").velocity.x, 3);
+            play.Do("touch Ammo Cactus", "wait 0.02");
             Assert.Null(Play.Find("Ammo"));
             Assert.NotNull(Play.Find("HitEffect"));
             play.Do("wait 0.6");
             Assert.Null(Play.Find("HitEffect"));
+            Assert.Equal("IsRun", Play.Get<Animator>("Player_P/Idle").current);
         }
 
         [Fact]
@@ -119,23 +127,29 @@ namespace Tests
         {
             using var play = Level("eli", 1).Do("wait 4.1", "hit Player_P Stab", "wait 2.1", "touch Player_P Win", "wait 0.5");
             Assert.True(Play.Find("Canvas/panelWin").activeSelf);
-            Assert.True(Play.Find("Canvas/star1").activeSelf);
-            Assert.False(Play.Find("Canvas/star2").activeSelf);
-            Assert.Equal(("200", "0"), (play.Text("Canvas/txt_Gold"), play.Text("Canvas/txt_Life")));
+            Assert.True(Play.Find("Canvas/panelWin/star1").activeSelf);
+            Assert.False(Play.Find("Canvas/panelWin/star2").activeSelf);
+            Assert.Equal(("200", "0"), (play.Text("Canvas/panelWin/txt_Gold"), play.Text("Canvas/panelWin/txt_Life")));
             Assert.Equal(1, (int)play.server.RecordOf(OperationCode.Level, "eli")["level1_1"]);
             Assert.Equal(200, Role(play, "eli", "Gold"));
 
             play.Do("send TimeManager_P OnAgainClick", "wait 4.1");
             Assert.Equal(18, Role(play, "eli", "Life"));
-            API.count = 13;
-            play.Do("touch Player_P Win", "wait 0.5");
-            Assert.True(Play.Find("Canvas/star3").activeSelf);
-            Assert.Equal(("1000", "1"), (play.Text("Canvas/txt_Gold"), play.Text("Canvas/txt_Life")));
+            var enemies = Engine.SceneObjects().Where(o => o.GetComponent<CactusMove>() != null || o.GetComponent<MummyMove>() != null
+                || o.GetComponent<ScorpionMove>() != null).Select(o => o.name).ToList();
+            Assert.Equal(13, enemies.Count);
+            for (int round = 0; round < 10; round++)
+                foreach (var enemy in enemies.Where(e => Play.Find(e) != null).ToList())
+                    play.Do("wait 0.8", "send Player_P OnAttack", "wait 0.04", "touch " + enemy + " Ammo");
+            play.Do("wait 0.04", "touch Player_P Win", "wait 0.5");
+            Assert.Equal(13, API.count);
+            Assert.True(Play.Find("Canvas/panelWin/star3").activeSelf);
+            Assert.Equal(("1000", "1"), (play.Text("Canvas/panelWin/txt_Gold"), play.Text("Canvas/panelWin/txt_Life")));
             Assert.Equal(3, (int)play.server.RecordOf(OperationCode.Level, "eli")["level1_1"]);
             Assert.Equal((1200, 19), (Role(play, "eli", "Gold"), Role(play, "eli", "Life")));
 
             play.Do("send TimeManager_P OnAgainClick", "wait 4.1", "touch Player_P Win", "wait 0.5");
-            Assert.Equal("50", play.Text("Canvas/txt_Gold"));
+            Assert.Equal("50", play.Text("Canvas/panelWin/txt_Gold"));
             Assert.Equal(3, (int)play.server.RecordOf(OperationCode.Level, "eli")["level1_1"]);
             Assert.Equal(1250, Role(play, "eli", "Gold"));
         }
