@@ -110,10 +110,11 @@ namespace Host
         /// <summary>Prints the active objects at and under the root (or all), with what each shows and where those outside the UI stand.</summary>
         void Show(GameObject root)
         {
-            var objects = root == null ? Engine.SceneObjects() : Engine.SceneObjects().Where(o => Path(o) == Path(root) || Path(o).StartsWith(Path(root) + "/"));
-            foreach (var go in objects.Where(o => o.activeInHierarchy))
+            string under = root == null ? "" : Path(root) + "/";
+            foreach (var go in Engine.SceneObjects().Where(o => o.activeInHierarchy))
             {
                 string line = Path(go);
+                if (!(line + "/").StartsWith(under)) continue;
                 if (!(line + "/").StartsWith("Canvas/")) line += " at " + go.transform.position;
                 foreach (var c in go.GetComponents<Component>())
                 {
