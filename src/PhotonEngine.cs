@@ -98,6 +98,6 @@ public class PhotonEngine : MonoBehaviour, IPhotonPeerListener
     public void SendRequest(OperationCode operationCode, SubCode subCode, Dictionary<byte, object> parameters)
     {
         parameters.Add((byte)ParameterCode.SubCode, subCode);
-        Peer.OpCustom((byte)operationCode, parameters, true);
+        SendRequest(operationCode, parameters);
     }
 }
