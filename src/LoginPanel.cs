@@ -57,7 +57,7 @@ public class LoginPanel : UnityEngine.MonoBehaviour
                 string username = u.username;
                 string password = u.password;
 
-                logoManager.SaveJson(username, password);
+                logoManager.SaveJson(loginRequest.Username, loginRequest.Password);
 
                 API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
             }

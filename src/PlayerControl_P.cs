@@ -21,6 +21,7 @@ public class PlayerControl_P : MonoBehaviour
     private Rigidbody rb;
     private Vector2 tempX;
     private float timer;
+    private float attackTimer;
     private AudioSource audio;
 
     [HideInInspector]
@@ -72,10 +73,10 @@ public class PlayerControl_P : MonoBehaviour
 
             if (!isAttack)
             {
-                timer += Time.deltaTime;
-                if (timer > 0.2f)
+                attackTimer += Time.deltaTime;
+                if (attackTimer > 0.2f)
                 {
-                    timer = 0;
+                    attackTimer = 0;
                     isAttack = true;
                 }
             }
@@ -229,7 +230,7 @@ public class PlayerControl_P : MonoBehaviour
 
         if(other.tag == "Stabs")
         {
-            life -= 3;
+            life = 0;
         }
 
         if(other.tag == "Darts")
@@ -243,10 +244,7 @@ public class PlayerControl_P : MonoBehaviour
 
         if(other.tag == "Win")
         {
-            if (isTrue)
-            {
-                API.game = Game.Win;
-            }
+            API.game = Game.Win;
         }
 
     }

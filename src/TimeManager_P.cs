@@ -55,6 +55,7 @@ public class TimeManager_P : MonoBehaviour {
     private float recTimer = 9f;//复活时间
     private float timer = 180f;//游戏总时间
     private bool one = true;
+    private bool isResurrection = false;//是否复活过
     private void Awake()
     {/*根据角色类别设置角色*/
         switch (API.adventurer)
@@ -445,14 +446,14 @@ public class TimeManager_P : MonoBehaviour {
             star1.SetActive(true);
             starText1.SetActive(true);
             star = 1;
-            if (player.life == 3) //如果死亡次数为0
+            if (player.life == 3 && !isResurrection) //如果死亡次数为0
             {
                 image2.sprite = sprite;
                 star2.SetActive(true);
                 starText2.SetActive(true);
                 star = 2;
             }
-            if (API.count == 13&& player.life == 3) //如果收集物品为13
+            if (API.count == 13&& player.life == 3 && !isResurrection) //如果收集物品为13
             {
                 image3.sprite = sprite;
                 star3.SetActive(true);
@@ -476,10 +477,11 @@ public class TimeManager_P : MonoBehaviour {
     }
     public void OnResurrectionClick()//如果复活
     {
-        if (recTimer > 0 && API.role.Diamond >= 10)
+        if (recTimer > 0 && timer > 0 && API.role.Diamond >= 10)
         {
             R_UpdateRole(API.user);
             recTimer = 9f;
+            isResurrection = true;
             this.player.gameObject.GetComponent<Rigidbody>().useGravity = true;
             this.player.life = 3;
             this.player.anim.SetBool("Death", false);

@@ -10,7 +10,7 @@ public class VersionEvent : MonoBehaviour
         btnButton = transform.Find("Button").GetComponent<Button>();
         btnButton.onClick.AddListener(() =>
         {
-            Application.OpenURL("http://203.0.113.10/FKMXJ.apk");
+            Application.OpenURL("https://203.0.113.10/FKMXJ.apk");
         });
     }
 

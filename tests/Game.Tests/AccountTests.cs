@@ -53,7 +53,7 @@ namespace Tests
             using (var play = new Play("2.0"))
             {
                 play.Do("wait 0.1", "click VersionPanel/Button");
-                Assert.Contains("OpenURL http://", play.output.ToString());
+                Assert.Contains("OpenURL https://", play.output.ToString());
             }
             using (var play = new Play())
             {
@@ -97,9 +97,11 @@ namespace Tests
             Assert.Equal("登录失败", play.Text("Canvas/LoginPanel/loginMessage"));
 
             play.Do("active Canvas/RegisterPanel on", "type Canvas/RegisterPanel/usernameIF dave", "type Canvas/RegisterPanel/passwordIF pw",
-                "send Canvas/RegisterPanel OnRegisterButton", "wait 0.1", "type Canvas/LoginPanel/passwordIF pw",
-                "send Canvas/LoginPanel OnLoginButton", "wait 0.1");
+                "send Canvas/RegisterPanel OnRegisterButton", "wait 0.1", "active Canvas/RegisterPanel on",
+                "type Canvas/RegisterPanel/usernameIF carl", "send Canvas/RegisterPanel OnRegisterButton", "wait 0.1",
+                "type Canvas/LoginPanel/usernameIF dave", "send Canvas/LoginPanel OnLoginButton", "wait 0.1");
             Assert.Equal("登录成功", play.Text("Canvas/LoginPanel/loginMessage"));
+            Assert.Contains("\"dave\"", File.ReadAllText(Path.Combine(play.data, "user.json")));
             Assert.Equal("dave", API.role.Name);
             Assert.NotNull(API.level);
             Assert.NotNull(API.levelTime);

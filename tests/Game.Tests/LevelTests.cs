@@ -32,6 +32,9 @@ namespace Tests
             Assert.Equal(Game.Fail, API.game);
             Assert.True(Play.Find("Canvas/endPanel").activeSelf);
             Assert.Equal("Death", Play.Get<Animator>("Player_P/Idle").current);
+            API.role.Diamond = 15;
+            play.Do("send TimeManager_P OnResurrectionClick", "wait 0.04");
+            Assert.Equal(0, Role(play, "ann", "Diamond"));
         }
 
         [Fact]
@@ -100,7 +103,7 @@ namespace Tests
         {
             using var play = Level("dee", 3).Do("wait 4.1", "touch Player_P Mummy", "touch Player_P Sting", "wait 0.04");
             Assert.Equal(2, Player.life);
-            play.Do("wait 2", "hit Player_P Stab", "wait 0.04");
+            play.Do("wait 1.5", "send Player_P OnAttack", "wait 0.5", "hit Player_P Stab", "wait 0.04");
             Assert.Equal(1, Player.life);
             Assert.Equal("life1", Play.Get<Image>("Canvas/sprite2").sprite.name);
             int darts = Play.Find("DartsSpawn").transform.childCount;
