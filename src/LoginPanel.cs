@@ -64,6 +64,8 @@ public class LoginPanel : UnityEngine.MonoBehaviour
             else
             {
                 logoManager.SaveJson(loginRequest.Username, loginRequest.Password);
+
+                API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
             }
 
             logoManager.m_interface = Interface.Loading;

@@ -115,6 +115,12 @@ namespace Tests
             Assert.Equal("digit1", hundreds.sprite.name);
             play.Do("wait 0.2");
             Assert.Equal(2, Engine.activeScene);
+
+            File.Delete(Path.Combine(play.data, "user.json"));
+            play.Start();
+            play.Do("wait 2.1", "active Canvas/LoginPanel on", "type Canvas/LoginPanel/usernameIF dave", "type Canvas/LoginPanel/passwordIF pw",
+                "send Canvas/LoginPanel OnLoginButton", "wait 0.1");
+            Assert.Equal("dave", API.user.Username);
         }
 
         [Fact]
