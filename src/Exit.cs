@@ -16,7 +16,7 @@ public class Exit : MonoBehaviour
         Screen.autorotateToLandscapeRight = true;
         Screen.autorotateToPortrait = false;
         Screen.autorotateToPortraitUpsideDown = false;
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene((int)Scene.Logo);
     }
     void Update()
     {

@@ -145,7 +145,7 @@ public class HomeManager : MonoBehaviour
         {
             UpdateRole(API.user);
            
-            SceneManager.LoadScene(3);
+            SceneManager.LoadScene((int)Scene.Game);
         }
     }
 
@@ -338,16 +338,16 @@ public class HomeManager : MonoBehaviour
             UpdateRole(API.user);
             switch (num)
             {
-                case 1: SceneManager.LoadScene(4); break;
-                case 2: SceneManager.LoadScene(5); break;
-                case 3: SceneManager.LoadScene(6); break;
-                case 4: SceneManager.LoadScene(7); break;
-                case 5: SceneManager.LoadScene(8); break;
-                case 6: SceneManager.LoadScene(9); break;
-                case 7: SceneManager.LoadScene(10); break;
-                case 8: SceneManager.LoadScene(11); break;
-                case 9: SceneManager.LoadScene(12); break;
-                case 10: SceneManager.LoadScene(13); break;
+                case 1: SceneManager.LoadScene((int)Scene.Game_P_1); break;
+                case 2: SceneManager.LoadScene((int)Scene.Game_P_2); break;
+                case 3: SceneManager.LoadScene((int)Scene.Game_P_3); break;
+                case 4: SceneManager.LoadScene((int)Scene.Game_P_4); break;
+                case 5: SceneManager.LoadScene((int)Scene.Game_P_5); break;
+                case 6: SceneManager.LoadScene((int)Scene.Game_P_6); break;
+                case 7: SceneManager.LoadScene((int)Scene.Game_P_7); break;
+                case 8: SceneManager.LoadScene((int)Scene.Game_P_8); break;
+                case 9: SceneManager.LoadScene((int)Scene.Game_P_9); break;
+                case 10: SceneManager.LoadScene((int)Scene.Game_P_10); break;
                 default: break;
             }
         }

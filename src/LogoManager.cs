@@ -115,8 +115,8 @@ public class LogoManager : MonoBehaviour
 
             if (Password != null)
             {
-                data.Add((byte)0, Username);
-                data.Add((byte)1, Password);
+                data.Add((byte)ParameterCode.Username, Username);
+                data.Add((byte)ParameterCode.Password, Password);
             }
             else
             {
@@ -351,8 +351,8 @@ public class LogoManager : MonoBehaviour
 
             username = GetData() + GetString();
             password = GetString() + GetData();
-            m_data.Add((byte)0, username);
-            m_data.Add((byte)1, password);
+            m_data.Add((byte)ParameterCode.Username, username);
+            m_data.Add((byte)ParameterCode.Password, password);
 
             PhotonEngine.Peer.OpCustom((byte)OperationCode.Register, m_data, true);
         }
@@ -367,7 +367,7 @@ public class LogoManager : MonoBehaviour
     IEnumerator LoginToHome()
     {
 
-        AsyncOperation Async = SceneManager.LoadSceneAsync(2);
+        AsyncOperation Async = SceneManager.LoadSceneAsync((int)Scene.Home);
 
         Async.allowSceneActivation = false;
 

@@ -137,7 +137,7 @@ public class TimeManager : MonoBehaviour {
 
             if (recTimer < 0) {
                 recTimer = 0;
-                SceneManager.LoadScene(2);
+                SceneManager.LoadScene((int)Scene.Home);
             }
 
         }
@@ -203,7 +203,7 @@ public class TimeManager : MonoBehaviour {
 
     public void OnBackClick()
     {
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)Scene.Home);
 
     }
 

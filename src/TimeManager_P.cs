@@ -94,7 +94,7 @@ public class TimeManager_P : MonoBehaviour {
         /*根据level场景关卡，判断最终星级*/
         switch (SceneManager.GetActiveScene().buildIndex)
         {
-            case 4:
+            case (int)Scene.Game_P_1:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-1关";
                 switch (API.level.level1_1)
@@ -121,7 +121,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 5:
+            case (int)Scene.Game_P_2:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-2关";
                 switch (API.level.level1_2)
@@ -148,7 +148,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 6:
+            case (int)Scene.Game_P_3:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-3关";
                 switch (API.level.level1_3)
@@ -175,7 +175,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 7:
+            case (int)Scene.Game_P_4:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-4关";
                 switch (API.level.level1_4)
@@ -202,7 +202,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 8:
+            case (int)Scene.Game_P_5:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-5关";
                 switch (API.level.level1_5)
@@ -229,7 +229,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 9:
+            case (int)Scene.Game_P_6:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-6关";
                 switch (API.level.level1_6)
@@ -256,7 +256,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 10:
+            case (int)Scene.Game_P_7:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-7关";
                 switch (API.level.level1_7)
@@ -283,7 +283,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 11:
+            case (int)Scene.Game_P_8:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-8关";
                 switch (API.level.level1_8)
@@ -310,7 +310,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 12:
+            case (int)Scene.Game_P_9:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-9关";
                 switch (API.level.level1_9)
@@ -337,7 +337,7 @@ public class TimeManager_P : MonoBehaviour {
                         break;
                 }
                 break;
-            case 13:
+            case (int)Scene.Game_P_10:
                 /*给样关卡的最后结果设置初值*/
                 textNum.text = "第1-10关";
                 switch (API.level.level1_10)
@@ -434,7 +434,7 @@ public class TimeManager_P : MonoBehaviour {
             if (recTimer < 0)//如倒计时结束，无选择，进入菜单界面
             {
                 recTimer = 0;
-                SceneManager.LoadScene(2);//进入关卡切换场景
+                SceneManager.LoadScene((int)Scene.Home);//进入关卡切换场景
             }
         }
         /*如果通关*/
@@ -1212,7 +1212,7 @@ public class TimeManager_P : MonoBehaviour {
     }
     public void OnBackClick()
     {
-        SceneManager.LoadScene(2);//进入关卡切换场景
+        SceneManager.LoadScene((int)Scene.Home);//进入关卡切换场景
     }
     public void OnPauseClick()
     {
@@ -1224,7 +1224,7 @@ public class TimeManager_P : MonoBehaviour {
     }
     public void OnContinueNextClick()
     {
-        if (SceneManager.GetActiveScene().buildIndex < 13 && API.role.Life > 0)
+        if (SceneManager.GetActiveScene().buildIndex < (int)Scene.Game_P_10 && API.role.Life > 0)
         {
             UpdateRole(API.user);
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);//进入下一关
