@@ -49,24 +49,9 @@ public class LoginPanel : UnityEngine.MonoBehaviour
 
             adventurerRequest.GetAdventurer();
 
-            if (System.IO.File.Exists(UnityEngine.Application.persistentDataPath + "/user.json"))
-            {
-                User u = new User();
-                u = logoManager.ReadJson();
+            logoManager.SaveJson(loginRequest.Username, loginRequest.Password);
 
-                string username = u.username;
-                string password = u.password;
-
-                logoManager.SaveJson(loginRequest.Username, loginRequest.Password);
-
-                API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
-            }
-            else
-            {
-                logoManager.SaveJson(loginRequest.Username, loginRequest.Password);
-
-                API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
-            }
+            API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
 
             logoManager.m_interface = Interface.Loading;
         }

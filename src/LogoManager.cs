@@ -420,8 +420,7 @@ public class LogoManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/user.json"))
         {
             string json = File.ReadAllText(Application.persistentDataPath + "/user.json");
-            User user = JsonMapper.ToObject<User>(json);
-            return user;
+            return JsonMapper.ToObject<User>(json);
         }
         return null;
 
@@ -439,8 +438,7 @@ public class LogoManager : MonoBehaviour
         if (int.Parse(data[1]) < 10)
             data[1] = "0" + data[1];
 
-        str = data[2] + data[0] + data[1];
-        return str;
+        return data[2] + data[0] + data[1];
     }
 
     string GetString()

@@ -157,7 +157,7 @@ public class PlayerControl : MonoBehaviour
     {
         // Clearing the input stops the force in MoveHandle, and the run animation is turned off
         // here because MoveHandle only ever turns it on.
-        tempX = Vector3.zero;
+        tempX = Vector2.zero;
         anim.SetBool("IsRun",false);
     }
     public void OnJump()

@@ -180,7 +180,7 @@ public class PlayerControl_P : MonoBehaviour
 
     public void OnMoveEnd()
     {
-        tempX = Vector3.zero;
+        tempX = Vector2.zero;
         anim.SetBool("IsRun", false);
     }
 

@@ -50,7 +50,7 @@ public class StabsMove : MonoBehaviour
         if(other.tag == "Player")
         {
             if(player.isTrue)
-                player.life -= player.life;
+                player.life = 0;
         }else
         if(other.tag != "Generate")
         {

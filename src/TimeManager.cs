@@ -215,9 +215,7 @@ public class TimeManager : MonoBehaviour {
     }
 
     private double GetDouble(float num) {
-        string head = string.Format("{0:F3}", num);
-        double number =double.Parse(head);
-        return number;
+        return double.Parse(string.Format("{0:F3}", num));
     }
 
     public void OnResurrectionClick() {

@@ -415,8 +415,8 @@ public class TimeManager_P : MonoBehaviour {
             num3 = (int)((timer - 60 * num1) % 10);
             text.text = ((num1 / 10) % 10).ToString();
             text1.text = (num1 % 10).ToString();
-            text2.text = ((num2)).ToString();
-            text3.text = ((num3)).ToString();
+            text2.text = num2.ToString();
+            text3.text = num3.ToString();
         }
         if(API.game == Game.Pause)
         {
