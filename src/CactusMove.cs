@@ -3,17 +3,17 @@ using UnityEngine;
 public class CactusMove : MonoBehaviour {
 
     private float timer;
-    private float timer_1;
-    private Vector3 vector3 = Vector3.right;
+    private float hitTimer;
+    private Vector3 direction = Vector3.right;
     private bool isMove = true;
-    private bool isLife = true;
+    private bool canBeHit = true;
     private int life = 2;
 
     void Update () {
 
         if (isMove)
         {
-            transform.Translate(vector3 * 1.3f * Time.deltaTime);
+            transform.Translate(direction * 1.3f * Time.deltaTime);
         }
         else
         {
@@ -31,13 +31,13 @@ public class CactusMove : MonoBehaviour {
             Destroy(this.gameObject);
         }
 
-        if (!isLife)
+        if (!canBeHit)
         {
-            timer_1 += Time.deltaTime;
-            if(timer_1 >= 0.7f)
+            hitTimer += Time.deltaTime;
+            if(hitTimer >= 0.7f)
             {
-                isLife = true;
-                timer_1 = 0;
+                canBeHit = true;
+                hitTimer = 0;
             }
         }
 	}
@@ -46,20 +46,20 @@ public class CactusMove : MonoBehaviour {
     {
         if(other.tag == "Right")
         {
-            vector3 = Vector3.left;
+            direction = Vector3.left;
         }
 
         if (other.tag == "Left")
         {
-            vector3 = Vector3.right;
+            direction = Vector3.right;
         }
 
         if(other.tag == "Ammo")
         {
-            if (isLife)
+            if (canBeHit)
             {
                 isMove = false;
-                isLife = false;
+                canBeHit = false;
                 life--;
             }
         }

@@ -4,10 +4,10 @@ public class MummyMove : MonoBehaviour
 {
 
     private float timer;
-    private float timer_1;
-    private Vector3 vector3 = Vector3.right;
+    private float hitTimer;
+    private Vector3 direction = Vector3.right;
     private bool isMove = true;
-    private bool isLife = true;
+    private bool canBeHit = true;
     private int life = 2;
 
     void Update()
@@ -15,7 +15,7 @@ public class MummyMove : MonoBehaviour
 
         if (isMove)
         {
-            transform.Translate(vector3 * 1.3f * Time.deltaTime);
+            transform.Translate(direction * 1.3f * Time.deltaTime);
         }
         else
         {
@@ -33,13 +33,13 @@ public class MummyMove : MonoBehaviour
             Destroy(this.gameObject);
         }
 
-        if (!isLife)
+        if (!canBeHit)
         {
-            timer_1 += Time.deltaTime;
-            if (timer_1 >= 0.7f)
+            hitTimer += Time.deltaTime;
+            if (hitTimer >= 0.7f)
             {
-                isLife = true;
-                timer_1 = 0;
+                canBeHit = true;
+                hitTimer = 0;
             }
         }
     }
@@ -58,10 +58,10 @@ public class MummyMove : MonoBehaviour
 
         if (other.tag == "Ammo")
         {
-            if (isLife)
+            if (canBeHit)
             {
                 isMove = false;
-                isLife = false;
+                canBeHit = false;
                 life--;
             }
         }

@@ -3,7 +3,7 @@
  * and OnJump are called from outside; OnMove stores input that FixedUpdate applies as force while
  * the game state is Game. Stab collisions and Darts triggers each take one life and start a short
  * invulnerable window, and reaching zero lives sets the state to Fail, which stops gravity and
- * plays Death. Other scripts read and change life and isTrue directly, and jumpCount is static so
+ * plays Death. Other scripts read and change life and canBeHit directly, and jumpCount is static so
  * ground triggers can reset it.
  */
 using UnityEngine;
@@ -22,13 +22,13 @@ public class PlayerControl : MonoBehaviour
     /// <summary>
     /// Last horizontal input; MoveHandle reads only its x.
     /// </summary>
-    private Vector2 tempX;
+    private Vector2 moveInput;
     [HideInInspector]
     public static int jumpCount = 0;
     [HideInInspector]
-    public float num = 2f;
+    public float invincibleTime = 2f;
     [HideInInspector]
-    public bool isTrue = true;
+    public bool canBeHit = true;
     [HideInInspector]
     public int life = 3;
     private float timer = 0f;
@@ -101,16 +101,16 @@ public class PlayerControl : MonoBehaviour
                 anim.SetBool("Death", true);
             }
         }
-        if(!isTrue)
+        if(!canBeHit)
         {
-            // Inside FixedUpdate deltaTime equals the fixed step, so the window lasts num seconds
-            // of game time.
+            // Inside FixedUpdate deltaTime equals the fixed step, so the window lasts invincibleTime
+            // seconds of game time.
             timer += Time.deltaTime;
             effect_WuDi.SetActive(true);
-            if(timer >= num)
+            if(timer >= invincibleTime)
             {
                 effect_WuDi.SetActive(false);
-                isTrue = true;
+                canBeHit = true;
                 timer = 0f;
             }
         }
@@ -119,20 +119,20 @@ public class PlayerControl : MonoBehaviour
     private void MoveHandle()
     {
         //右移
-        if(tempX.x > 0.1f)
+        if(moveInput.x > 0.1f)
         {
-            rb.AddForce(Vector2.right * tempX.x * moveSpeed * Time.deltaTime);
+            rb.AddForce(Vector2.right * moveInput.x * moveSpeed * Time.deltaTime);
             transform.rotation = Quaternion.Euler(0,0,0);
         }else
         //左移
-        if(tempX.x < 0f && tempX.x != 0f)
+        if(moveInput.x < 0f && moveInput.x != 0f)
         {
-            rb.AddForce(Vector2.left * -tempX.x * moveSpeed * Time.deltaTime);
+            rb.AddForce(Vector2.left * -moveInput.x * moveSpeed * Time.deltaTime);
             // Turning 180 degrees around y makes the player face left.
             transform.rotation = Quaternion.Euler(0,180,0);
 
         }
-        if(Mathf.Abs(tempX.x) > 0.1f)
+        if(Mathf.Abs(moveInput.x) > 0.1f)
         {
             anim.SetBool("IsRun",true);
         }
@@ -142,14 +142,14 @@ public class PlayerControl : MonoBehaviour
     {
         if(vector2.x > 0.1f)
         {
-            tempX = vector2;
+            moveInput = vector2;
         }
         else if(vector2.x < 0.1f)
         {
-            tempX = vector2;
+            moveInput = vector2;
         }else
         {
-            tempX = Vector2.zero;
+            moveInput = Vector2.zero;
         }
     }
 
@@ -157,7 +157,7 @@ public class PlayerControl : MonoBehaviour
     {
         // Clearing the input stops the force in MoveHandle, and the run animation is turned off
         // here because MoveHandle only ever turns it on.
-        tempX = Vector2.zero;
+        moveInput = Vector2.zero;
         anim.SetBool("IsRun",false);
     }
     public void OnJump()
@@ -185,11 +185,11 @@ public class PlayerControl : MonoBehaviour
     private void OnCollisionEnter(Collision collision) {
         if(collision.collider.tag == "Stab")
         {
-            if(isTrue)
+            if(canBeHit)
             {
-                // Reached only when isTrue is set, so one hit per window costs one life.
+                // Reached only when canBeHit is set, so one hit per window costs one life.
                 life -=1;
-                isTrue = false;
+                canBeHit = false;
             }
         }
     }
@@ -197,10 +197,10 @@ public class PlayerControl : MonoBehaviour
     private void OnTriggerEnter(Collider other) {
         if(other.tag == "Darts")
         {
-            if(isTrue)
+            if(canBeHit)
             {
                 life -= 1;
-                isTrue = false;
+                canBeHit = false;
             }
             
         }

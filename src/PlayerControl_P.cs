@@ -19,7 +19,7 @@ public class PlayerControl_P : MonoBehaviour
     public Animator anim;
     public AudioClip clip;
     private Rigidbody rb;
-    private Vector2 tempX;
+    private Vector2 moveInput;
     private float timer;
     private float attackTimer;
     private AudioSource audio;
@@ -31,7 +31,7 @@ public class PlayerControl_P : MonoBehaviour
     private float JumpSpeed = 1300f;
     private bool isMove = true;
     private bool isAttack = true;
-    private bool isTrue = true;
+    private bool canBeHit = true;
     private float gravity = -35f;
 
     void Start()
@@ -103,14 +103,14 @@ public class PlayerControl_P : MonoBehaviour
             panelWin.SetActive(true);
         }
 
-        if (!isTrue)
+        if (!canBeHit)
         {
             timer += Time.deltaTime;
             effect_WuDi.SetActive(true);
             if (timer >= 2)
             {
                 effect_WuDi.SetActive(false);
-                isTrue = true;
+                canBeHit = true;
                 timer = 0;
             }
         }
@@ -143,18 +143,18 @@ public class PlayerControl_P : MonoBehaviour
     }
         private void MoveHandle()
     {
-        if (tempX.x > 0.1f)
+        if (moveInput.x > 0.1f)
         {
-            rb.AddForce(Vector2.right * tempX.x * moveSpeed * Time.deltaTime);
+            rb.AddForce(Vector2.right * moveInput.x * moveSpeed * Time.deltaTime);
             transform.rotation = Quaternion.Euler(0, 0, 0);
         }
-        else if (tempX.x < 0f && tempX.x != 0)
+        else if (moveInput.x < 0f && moveInput.x != 0)
         {
-            rb.AddForce(Vector2.left * -tempX.x * moveSpeed * Time.deltaTime);
+            rb.AddForce(Vector2.left * -moveInput.x * moveSpeed * Time.deltaTime);
             transform.rotation = Quaternion.Euler(0, 180, 0);
         }
 
-        if (Mathf.Abs(tempX.x) > 0.1f)
+        if (Mathf.Abs(moveInput.x) > 0.1f)
         {
             anim.SetBool("IsRun", true);
         }
@@ -165,22 +165,22 @@ public class PlayerControl_P : MonoBehaviour
     {
         if (vector2.x > 0.1f)
         {
-            tempX = vector2;
+            moveInput = vector2;
         }
         else if (vector2.x < 0.1f)
         {
-            tempX = vector2;
+            moveInput = vector2;
 
         }
         else
         {
-            tempX = Vector2.zero;
+            moveInput = Vector2.zero;
         }
     }
 
     public void OnMoveEnd()
     {
-        tempX = Vector2.zero;
+        moveInput = Vector2.zero;
         anim.SetBool("IsRun", false);
     }
 
@@ -221,10 +221,10 @@ public class PlayerControl_P : MonoBehaviour
     {
         if(other.tag == "Enemy")
         {
-           if(isTrue)
+           if(canBeHit)
             {
                 life--;
-                isTrue = false;
+                canBeHit = false;
             }
         }
 
@@ -235,10 +235,10 @@ public class PlayerControl_P : MonoBehaviour
 
         if(other.tag == "Darts")
         {
-            if (isTrue)
+            if (canBeHit)
             {
                 life--;
-                isTrue = false;
+                canBeHit = false;
             }
         }
 
@@ -254,10 +254,10 @@ public class PlayerControl_P : MonoBehaviour
    
         if(collision.collider.tag == "Stab")
         {
-            if (isTrue)
+            if (canBeHit)
             {
                 life--;
-                isTrue = false;
+                canBeHit = false;
             }
         }
         

@@ -5,17 +5,17 @@ public class ScorpionMove : MonoBehaviour {
     public Animator anim;
 
     private float timer;
-    private float timer_1;
-    private Vector3 vector3 = Vector3.right;
+    private float hitTimer;
+    private Vector3 direction = Vector3.right;
     private bool isMove = true;
-    private bool isLife = true;
+    private bool canBeHit = true;
     private int life = 10;
 
     void Update()
     {
         if (anim.GetCurrentAnimatorStateInfo(0).IsName("Run"))
         {
-            transform.Translate(vector3 * 1.3f * Time.deltaTime);
+            transform.Translate(direction * 1.3f * Time.deltaTime);
         }
      
 
@@ -25,13 +25,13 @@ public class ScorpionMove : MonoBehaviour {
             Destroy(this.gameObject);
         }
 
-        if (!isLife)
+        if (!canBeHit)
         {
-            timer_1 += Time.deltaTime;
-            if (timer_1 >= 0.7f)
+            hitTimer += Time.deltaTime;
+            if (hitTimer >= 0.7f)
             {
-                isLife = true;
-                timer_1 = 0;
+                canBeHit = true;
+                hitTimer = 0;
             }
         }
     }
@@ -55,9 +55,9 @@ public class ScorpionMove : MonoBehaviour {
 
         if (other.tag == "Ammo")
         {
-            if (isLife)
+            if (canBeHit)
             {
-                isLife = false;
+                canBeHit = false;
                 life--;
             }
         }

@@ -11,7 +11,7 @@ public class StabsMove : MonoBehaviour
     private float speed = 1f;
     private float timer = 0;
     private Rigidbody rb;
-    private Vector3 vector3;
+    private Vector3 floor;
     private PlayerControl player;
     // Start is called before the first frame update
     void Start()
@@ -19,7 +19,7 @@ public class StabsMove : MonoBehaviour
         // Needs an object tagged Player that has PlayerControl when it starts.
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerControl>();
         rb = GetComponent<Rigidbody>();
-        vector3 = transform.position;
+        floor = transform.position;
     }
 
     private void Update() {
@@ -32,7 +32,7 @@ public class StabsMove : MonoBehaviour
             }
             // If physics pushes it below the starting height, its velocity is cleared and it is
             // moved back up.
-            if(transform.position.y - vector3.y < 0)
+            if(transform.position.y - floor.y < 0)
             {
                 rb.velocity = Vector3.zero;
                 transform.Translate(Vector3.up * speed * Time.deltaTime);
@@ -42,14 +42,14 @@ public class StabsMove : MonoBehaviour
         {
             // The floor follows its position while the game is failed, so that height is kept once
             // play resumes.
-            vector3 = transform.position;
+            floor = transform.position;
             rb.velocity = Vector3.zero;
         }
     }
     private void OnTriggerEnter(Collider other) {
         if(other.tag == "Player")
         {
-            if(player.isTrue)
+            if(player.canBeHit)
                 player.life = 0;
         }else
         if(other.tag != "Generate")

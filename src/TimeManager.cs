@@ -23,7 +23,7 @@ public class TimeManager : MonoBehaviour {
    
 
     public Text txt_Resurrection;
-    private Vector3 vector3;
+    private Vector3 deathPosition;
     private PlayerControl player;
 
     private float timer;
@@ -131,7 +131,7 @@ public class TimeManager : MonoBehaviour {
                 UpdateRoleGold(API.user, m_gold);
                 one = false;
             }
-            vector3 = player.gameObject.transform.position;
+            deathPosition = player.gameObject.transform.position;
             recTimer -= Time.deltaTime;
             txt_Resurrection.text = "(" + (int)recTimer + ")";
 
@@ -223,14 +223,14 @@ public class TimeManager : MonoBehaviour {
             R_UpdateRole(API.user);
             count++;
 
-            player.num = 5f;
-            player.isTrue = false;
+            player.invincibleTime = 5f;
+            player.canBeHit = false;
             recTimer = 9f;
             player.gameObject.GetComponent<Rigidbody>().useGravity = true;
             player.life = 3;
             player.anim.SetBool("Death", false);
-            vector3.y += 0.1f;
-            player.gameObject.transform.position = vector3;
+            deathPosition.y += 0.1f;
+            player.gameObject.transform.position = deathPosition;
             panelEnd.SetActive(false);
             API.game = Game.Game;
             one = true;

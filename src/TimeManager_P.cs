@@ -37,7 +37,7 @@ public class TimeManager_P : MonoBehaviour {
     public GameObject taoyuan;
     public GameObject coldFront;
     public GameObject yanFemale;
-    private Vector3 vector3;
+    private Vector3 deathPosition;
 
     private PlayerControl_P player;
 
@@ -427,7 +427,7 @@ public class TimeManager_P : MonoBehaviour {
         {
             image.gameObject.SetActive(false);//隐藏ready_go动画
             endPanel.SetActive(true);//显示复活界面
-            vector3 = player.gameObject.transform.position;
+            deathPosition = player.gameObject.transform.position;
 
             recTimer -= Time.deltaTime;
             txt_Resurrection.text = "(" + ((int)recTimer) + ")";
@@ -485,8 +485,8 @@ public class TimeManager_P : MonoBehaviour {
             this.player.gameObject.GetComponent<Rigidbody>().useGravity = true;
             this.player.life = 3;
             this.player.anim.SetBool("Death", false);
-            vector3.y = 10;
-            player.gameObject.transform.position = vector3;
+            deathPosition.y = 10;
+            player.gameObject.transform.position = deathPosition;
             endPanel.SetActive(false);
             API.game = Game.Game;
         }
