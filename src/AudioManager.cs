@@ -6,47 +6,47 @@ public class AudioManager : MonoBehaviour
     public AudioClip[] clips;
 
     [HideInInspector]
-    public AudioSource audio;
+    public AudioSource soundEffect;
 
     [HideInInspector]
-    public AudioSource m_audio;
+    public AudioSource backMusic;
 
-    AudioSource[] m_audios;
+    AudioSource[] sources;
 
     int num;
 
     float timer;
 
-    bool one = false;
+    bool isClipOver = false;
 
     void Start()
     {
-        m_audios = GetComponents<AudioSource>();
-        m_audio = m_audios[0];
-        audio = m_audios[1];
-        m_audio.clip = clips[0];
-        m_audio.Play();
+        sources = GetComponents<AudioSource>();
+        backMusic = sources[0];
+        soundEffect = sources[1];
+        backMusic.clip = clips[0];
+        backMusic.Play();
         timer = 0;
         num = 0;
     }
     void Update()
     {
-        if (m_audio != null && m_audio.clip != null&&m_audio.isPlaying)
+        if (backMusic != null && backMusic.clip != null&&backMusic.isPlaying)
         {
             timer += Time.deltaTime;
             if (timer >= clips[num].length)
             {
                 timer = 0;
-                one = true;
-                m_audio.Stop();
+                isClipOver = true;
+                backMusic.Stop();
             }
         }
-        if (one)
+        if (isClipOver)
         {
             num = Random.Range(0, 3);
-            m_audio.clip = clips[num];
-            m_audio.Play();
-            one = false;
+            backMusic.clip = clips[num];
+            backMusic.Play();
+            isClipOver = false;
         }
     }
 }

@@ -66,18 +66,18 @@ public class HomeManager : MonoBehaviour
     AdventurerRequest adventurerRequest;
 
 
-    int count;
+    int adventurerIndex;
 
-    AudioSource audio;
-    AudioSource m_audio;
+    AudioSource soundEffect;
+    AudioSource backMusic;
 
     bool ISBackMusic = true;
     bool ISSoundEffect = true;
 
     void Awake()
     {
-        audio = GameObject.Find("GameManager").GetComponent<AudioManager>().audio;
-        m_audio = GameObject.Find("GameManager").GetComponent<AudioManager>().m_audio;
+        soundEffect = GameObject.Find("GameManager").GetComponent<AudioManager>().soundEffect;
+        backMusic = GameObject.Find("GameManager").GetComponent<AudioManager>().backMusic;
         levelTimeRequest = GetComponent<LevelTimeRequest>();
         roleRequest = GetComponent<RoleRequest>();
         adventurerRequest = GetComponent<AdventurerRequest>();
@@ -113,12 +113,12 @@ public class HomeManager : MonoBehaviour
         if (ISBackMusic == true)
         {
             imgBackMusic.sprite = backMusicSprites[1];
-            m_audio.mute = false;
+            backMusic.mute = false;
         }
         else
         {
             imgBackMusic.sprite = backMusicSprites[0];
-            m_audio.mute = true;
+            backMusic.mute = true;
         }
 
     }
@@ -130,12 +130,12 @@ public class HomeManager : MonoBehaviour
         {
             imgSoundEffect.sprite = backMusicSprites[1];
             
-            audio.mute = false;
+            soundEffect.mute = false;
         }
         else
         {
             imgSoundEffect.sprite = backMusicSprites[0];
-            audio.mute = true;
+            soundEffect.mute = true;
         }
     }
 
@@ -252,7 +252,7 @@ public class HomeManager : MonoBehaviour
         home.SetActive(false);
         panelSet.SetActive(true);
 
-        if (audio.mute==true)
+        if (soundEffect.mute==true)
         {
             imgSoundEffect.sprite = backMusicSprites[0];
         }
@@ -260,7 +260,7 @@ public class HomeManager : MonoBehaviour
         {
             imgSoundEffect.sprite = backMusicSprites[1];
         }
-        if (m_audio.mute==true)
+        if (backMusic.mute==true)
         {
             imgBackMusic.sprite = backMusicSprites[0];
         }
@@ -391,7 +391,7 @@ public class HomeManager : MonoBehaviour
                 switch (t.name)
                 {
                     case "Toggle":
-                        count = 0;
+                        adventurerIndex = 0;
                         txt_Adventurer.text = "出生在末世的少年，自幼父母失踪，为人豪爽，极富正义感，生存能力极强，为寻找父母踪迹，踏上冒险之路,经过历练，最终成为一代王者。";
                         btnDiamondBuy.SetActive(false);
                         btnGoldBuy.SetActive(false);
@@ -408,7 +408,7 @@ public class HomeManager : MonoBehaviour
                         }
                         break;
                     case "Toggle1":
-                        count = 1;
+                        adventurerIndex = 1;
                         txt_Adventurer.text = "与逍遥一起长的伙伴，逍遥的红粉知已，世家千金，自幼博览群书，逍遥的智囊，同逍遥一起踏上冒险之旅，多年后成为武道学院的创始人。";
                         if (API.m_adventurer.Taoyuan == 0)
                         {
@@ -432,7 +432,7 @@ public class HomeManager : MonoBehaviour
                         }
                         break;
                     case "Toggle2":
-                        count = 2;
+                        adventurerIndex = 2;
                         txt_Adventurer.text = "人如其名，为人冷淡，剑术十分厉害，一直独自冒险，被逍遥热情感染，加入队伍，身份一直是谜，以剑入道，成就不在逍遥之下，徒弟问天。";
                         if (API.m_adventurer.ColdFront == 0)
                         {
@@ -457,7 +457,7 @@ public class HomeManager : MonoBehaviour
 
                         break;
                     case "Toggle3":
-                        count = 3;
+                        adventurerIndex = 3;
                         txt_Adventurer.text = "失忆的女孩，身材火辣，为人热情，对冷锋有好感，特别喜欢红色衣服和物品，队伍中的开心果，多年后因阻止家族和人类的战争使用禁术而亡。";
                         if (API.m_adventurer.YanFemale == 0)
                         {
@@ -520,7 +520,7 @@ public class HomeManager : MonoBehaviour
         adventurer.Id = API.m_adventurer.Id;
         adventurer.User = user;
         adventurer.Happy = API.m_adventurer.Happy;
-        switch (count)
+        switch (adventurerIndex)
         {
             case 1:
                 adventurer.Taoyuan = 1;

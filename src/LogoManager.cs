@@ -47,7 +47,7 @@ public class LogoManager : MonoBehaviour
 
     private float duration = 2;
 
-    int count;
+    int percent;
 
     Dictionary<byte, object> data = new Dictionary<byte, object>();
     Dictionary<byte, object> m_data = new Dictionary<byte, object>();
@@ -188,10 +188,10 @@ public class LogoManager : MonoBehaviour
                 }
 
 
-                count = (int)(slider.fillAmount * 100);
-                hundreds.sprite = sprites[count / 100];
-                ten.sprite = sprites[(count / 10) % 10];
-                single_digit.sprite = sprites[count % 10];
+                percent = (int)(slider.fillAmount * 100);
+                hundreds.sprite = sprites[percent / 100];
+                ten.sprite = sprites[(percent / 10) % 10];
+                single_digit.sprite = sprites[percent % 10];
                 break;
 
             default:

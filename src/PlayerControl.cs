@@ -36,7 +36,7 @@ public class PlayerControl : MonoBehaviour
     public Image sprite1;
     public Image sprite2;
     public Image sprite3;
-    private AudioSource audio;
+    private AudioSource soundEffect;
     public GameObject effect_WuDi;
 
     //胜利跳跃
@@ -44,7 +44,7 @@ public class PlayerControl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        audio = GameObject.Find("GameManager").GetComponent<AudioManager>().audio;
+        soundEffect = GameObject.Find("GameManager").GetComponent<AudioManager>().soundEffect;
         rb = GetComponent<Rigidbody>();
         anim = GameObject.Find("Player/Idle").GetComponent<Animator>();
         effect_WuDi.SetActive(false);
@@ -176,7 +176,7 @@ public class PlayerControl : MonoBehaviour
                     rb.AddForce(Vector2.up * JumpSpeed / 2);
                 }
                 anim.SetTrigger("Jump");
-                audio.PlayOneShot(clip);
+                soundEffect.PlayOneShot(clip);
                 jumpCount += 1;
             }
         }

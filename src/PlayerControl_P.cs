@@ -22,7 +22,7 @@ public class PlayerControl_P : MonoBehaviour
     private Vector2 moveInput;
     private float timer;
     private float attackTimer;
-    private AudioSource audio;
+    private AudioSource soundEffect;
 
     [HideInInspector]
     public int life = 3;
@@ -37,7 +37,7 @@ public class PlayerControl_P : MonoBehaviour
     void Start()
     {
         rb = GetComponent<Rigidbody>();
-        audio = GameObject.Find("GameManager").GetComponent<AudioManager>().audio;
+        soundEffect = GameObject.Find("GameManager").GetComponent<AudioManager>().soundEffect;
         anim = GameObject.Find("Player_P/Idle").GetComponent<Animator>();
     }
 
@@ -201,7 +201,7 @@ public class PlayerControl_P : MonoBehaviour
             }
 
             anim.SetTrigger("Jump");
-            audio.PlayOneShot(clip);
+            soundEffect.PlayOneShot(clip);
 
             jumpCount++;
 

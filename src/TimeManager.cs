@@ -28,18 +28,18 @@ public class TimeManager : MonoBehaviour {
 
     private float timer;
     private float menuTimer;
-    private float m_timer;
-    private int num1;
-    private int num2;
-    private int num3;
+    private float totalTimer;
+    private int minutes;
+    private int secondsTens;
+    private int secondsUnits;
     private float recTimer = 9f;
    
 
     private RoleRequest roleRequest;
     private LevelTimeRequest levelTimeRequest;
 
-    private bool one = true;
-    private int count;
+    private bool isUnsaved = true;
+    private int resurrectionCount;
     
     void Awake() {
         switch (API.adventurer) {
@@ -71,9 +71,9 @@ public class TimeManager : MonoBehaviour {
         API.game = Game.Meum;
         timer = 0;
         menuTimer = 0;
-        num1 = 0;
-        num2 = 0;
-        num3 = 0;
+        minutes = 0;
+        secondsTens = 0;
+        secondsUnits = 0;
        
     }
 	
@@ -103,19 +103,19 @@ public class TimeManager : MonoBehaviour {
             panelPause.SetActive(false);
             image.gameObject.SetActive(false);
             timer += Time.deltaTime;
-            m_timer += Time.deltaTime;
+            totalTimer += Time.deltaTime;
             if (timer >= 60f) {
-                num1 += 1;
+                minutes += 1;
                 timer = 0f;
             } else {
-                num2 = (int)(timer/10 % 10);
-                num3 = (int)(timer % 10);
+                secondsTens = (int)(timer/10 % 10);
+                secondsUnits = (int)(timer % 10);
             }
 
-            text.text = (num1/10 % 10).ToString();
-            text1.text = (num1 % 10).ToString();
-            text2.text = num2.ToString();
-            text3.text = num3.ToString();
+            text.text = (minutes/10 % 10).ToString();
+            text1.text = (minutes % 10).ToString();
+            text2.text = secondsTens.ToString();
+            text3.text = secondsUnits.ToString();
         }
         if (API.game == Game.Pause) {
             panelPause.SetActive(true);
@@ -123,13 +123,13 @@ public class TimeManager : MonoBehaviour {
         if (API.game == Game.Fail) {
             panelPause.SetActive(false);
             panelEnd.SetActive(true);
-            endText.text = m_timer.ToString();
-            int m_gold = ((int)m_timer/3);
-            txtGold.text = m_gold.ToString();
-            if (one) {
-                UpdateLevelTime(API.user, GetDouble(m_timer));
-                UpdateRoleGold(API.user, m_gold);
-                one = false;
+            endText.text = totalTimer.ToString();
+            int gold = ((int)totalTimer/3);
+            txtGold.text = gold.ToString();
+            if (isUnsaved) {
+                UpdateLevelTime(API.user, GetDouble(totalTimer));
+                UpdateRoleGold(API.user, gold);
+                isUnsaved = false;
             }
             deathPosition = player.gameObject.transform.position;
             recTimer -= Time.deltaTime;
@@ -219,9 +219,9 @@ public class TimeManager : MonoBehaviour {
     }
 
     public void OnResurrectionClick() {
-        if (recTimer > 0 && API.role.Diamond >= 10 && count < 3) {
+        if (recTimer > 0 && API.role.Diamond >= 10 && resurrectionCount < 3) {
             R_UpdateRole(API.user);
-            count++;
+            resurrectionCount++;
 
             player.invincibleTime = 5f;
             player.canBeHit = false;
@@ -233,7 +233,7 @@ public class TimeManager : MonoBehaviour {
             player.gameObject.transform.position = deathPosition;
             panelEnd.SetActive(false);
             API.game = Game.Game;
-            one = true;
+            isUnsaved = true;
 
 
         }

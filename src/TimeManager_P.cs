@@ -42,9 +42,9 @@ public class TimeManager_P : MonoBehaviour {
     private PlayerControl_P player;
 
     private float menuTimer;//菜单时间
-    private int num1;
-    private int num2;
-    private int num3;
+    private int minutes;
+    private int secondsTens;
+    private int secondsUnits;
 
     private int star = 0;//完成状态，0为空  1,2,3为相应星级
     private int starSelf = 0;//完成状态，0为空  1,2,3为相应星级
@@ -54,7 +54,7 @@ public class TimeManager_P : MonoBehaviour {
 
     private float recTimer = 9f;//复活时间
     private float timer = 180f;//游戏总时间
-    private bool one = true;
+    private bool isUnsaved = true;
     private bool isResurrection = false;//是否复活过
     private void Awake()
     {/*根据角色类别设置角色*/
@@ -88,9 +88,9 @@ public class TimeManager_P : MonoBehaviour {
         API.game = Game.Meum;
         menuTimer = 0;
         timer = 180;
-        num1 = 0;
-        num2 = 0;
-        num3 = 0;
+        minutes = 0;
+        secondsTens = 0;
+        secondsUnits = 0;
         /*根据level场景关卡，判断最终星级*/
         switch (SceneManager.GetActiveScene().buildIndex)
         {
@@ -410,13 +410,13 @@ public class TimeManager_P : MonoBehaviour {
             {
                 API.game = Game.Fail;//时间结束，游戏失败
             }
-            num1 = (int)timer / 60;
-            num2 = (int)(((timer - 60 * num1) / 10) % 10);
-            num3 = (int)((timer - 60 * num1) % 10);
-            text.text = ((num1 / 10) % 10).ToString();
-            text1.text = (num1 % 10).ToString();
-            text2.text = num2.ToString();
-            text3.text = num3.ToString();
+            minutes = (int)timer / 60;
+            secondsTens = (int)(((timer - 60 * minutes) / 10) % 10);
+            secondsUnits = (int)((timer - 60 * minutes) % 10);
+            text.text = ((minutes / 10) % 10).ToString();
+            text1.text = (minutes % 10).ToString();
+            text2.text = secondsTens.ToString();
+            text3.text = secondsUnits.ToString();
         }
         if(API.game == Game.Pause)
         {
@@ -461,7 +461,7 @@ public class TimeManager_P : MonoBehaviour {
                 star = 3;
             }
             /*当游戏胜利时执行*/
-            if (one)
+            if (isUnsaved)
             {//若吃的星星数目小于等于关卡存在的星星数，则进行刷新
                 if (star >= starSelf)
                 {
@@ -471,7 +471,7 @@ public class TimeManager_P : MonoBehaviour {
                 {
                     UpdateLevel(API.user, SceneManager.GetActiveScene().buildIndex - 3, starSelf);//开始更新用户昨晚的关卡信息
                 }
-                one = false;
+                isUnsaved = false;
             }
         }
     }

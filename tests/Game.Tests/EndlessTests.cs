@@ -48,7 +48,7 @@ namespace Tests
             play.Do("send Player OnJump");
             Assert.Equal(vy + 13, Body.velocity.y, 3);
             Assert.Equal("Jump", Anim);
-            Assert.NotNull(Play.Find("GameManager").GetComponent<AudioManager>().audio.lastOneShot);
+            Assert.NotNull(Play.Find("GameManager").GetComponent<AudioManager>().soundEffect.lastOneShot);
             vy = Body.velocity.y;
             play.Do("send Player OnJump");
             Assert.Equal(vy + 6.5f, Body.velocity.y, 3);
