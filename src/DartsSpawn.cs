@@ -17,8 +17,8 @@ public class DartsSpawn : MonoBehaviour
         if(timer >= 5f)
         {
             timer = 0f;
-            GameObject gameObject = Instantiate(m_gameObject,transform.position,transform.rotation);
-            gameObject.transform.SetParent(transform);
+            GameObject darts = Instantiate(m_gameObject,transform.position,transform.rotation);
+            darts.transform.SetParent(transform);
         }
     }
 }

@@ -50,13 +50,13 @@ public class LogoManager : MonoBehaviour
     int percent;
 
     Dictionary<byte, object> data = new Dictionary<byte, object>();
-    Dictionary<byte, object> m_data = new Dictionary<byte, object>();
+    Dictionary<byte, object> guestData = new Dictionary<byte, object>();
 
     string Username;
     string Password;
 
-    string username;
-    string password;
+    string guestUsername;
+    string guestPassword;
 
     float timer;
 
@@ -264,7 +264,7 @@ public class LogoManager : MonoBehaviour
                 {
                     case ReturnCode.Success:
                         API.rename = true;
-                        SaveJson(username, password);
+                        SaveJson(guestUsername, guestPassword);
                         API.user = JsonMapper.ToObject<Common.Model.User>(API.dict);
                         rolePanel.AddRole(API.user);
                         AddLevel(API.user);
@@ -337,10 +337,7 @@ public class LogoManager : MonoBehaviour
 
     public void OnButton()
     {
-
-        {
-            isLogin = true;
-        }
+        isLogin = true;
     }
 
     public void Login()
@@ -349,12 +346,12 @@ public class LogoManager : MonoBehaviour
         {
             btnVisitor.GetComponent<Button>().interactable = false;
 
-            username = GetData() + GetString();
-            password = GetString() + GetData();
-            m_data.Add((byte)ParameterCode.Username, username);
-            m_data.Add((byte)ParameterCode.Password, password);
+            guestUsername = GetDate() + GetRandomLetters();
+            guestPassword = GetRandomLetters() + GetDate();
+            guestData.Add((byte)ParameterCode.Username, guestUsername);
+            guestData.Add((byte)ParameterCode.Password, guestPassword);
 
-            PhotonEngine.Peer.OpCustom((byte)OperationCode.Register, m_data, true);
+            PhotonEngine.Peer.OpCustom((byte)OperationCode.Register, guestData, true);
         }
         else
         {
@@ -408,9 +405,9 @@ public class LogoManager : MonoBehaviour
         JsonData result = new JsonData();
         result["username"] = username;
         result["password"] = password;
-        string stock_list = result.ToJson();
+        string json = result.ToJson();
         string path = Application.persistentDataPath + "/user.json";
-        File.WriteAllText(path, stock_list, Encoding.UTF8);
+        File.WriteAllText(path, json, Encoding.UTF8);
 
     }
 
@@ -426,35 +423,35 @@ public class LogoManager : MonoBehaviour
 
     }
 
-    string GetData()
+    string GetDate()
     {
         string str = System.DateTime.Now.ToString(new System.Globalization.CultureInfo("en-US"));
         string[] date = str.Split(' ');
-        string[] data = date[0].Split('/');
+        string[] parts = date[0].Split('/');
 
-        if (int.Parse(data[0]) < 10)
-            data[0] = "0" + data[0];
+        if (int.Parse(parts[0]) < 10)
+            parts[0] = "0" + parts[0];
 
-        if (int.Parse(data[1]) < 10)
-            data[1] = "0" + data[1];
+        if (int.Parse(parts[1]) < 10)
+            parts[1] = "0" + parts[1];
 
-        return data[2] + data[0] + data[1];
+        return parts[2] + parts[0] + parts[1];
     }
 
-    string GetString()
+    string GetRandomLetters()
     {
-        string m_str = "A/B/C/D/E/F/G/H/I/J/K/L/M/N/O/P/Q/R/S/T/U/V/W/X/Y/Z/a/b/c/d/e/f/g/h/i/j/k/l/m/n/o/p/q/r/s/t/u/v/w/x/y/z";
-        string[] m_array = m_str.Split('/');
-        string st = string.Empty;
+        string alphabet = "A/B/C/D/E/F/G/H/I/J/K/L/M/N/O/P/Q/R/S/T/U/V/W/X/Y/Z/a/b/c/d/e/f/g/h/i/j/k/l/m/n/o/p/q/r/s/t/u/v/w/x/y/z";
+        string[] letters = alphabet.Split('/');
+        string result = string.Empty;
         using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
         {
             byte[] buffer = new byte[4];
             for (int i = 0; i < 5; i++)
             {
                 rng.GetBytes(buffer);
-                st += m_array[(int)(System.BitConverter.ToUInt32(buffer, 0) % (uint)m_array.Length)];
+                result += letters[(int)(System.BitConverter.ToUInt32(buffer, 0) % (uint)letters.Length)];
             }
         }
-        return st;
+        return result;
     }
 }
