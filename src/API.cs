@@ -14,7 +14,7 @@ public class API : MonoBehaviour
     public static OperationCode operationCode = OperationCode.defaut;
 
     public static Common.Model.User user;
-    public static string dict;
+    public static string userJson;
 
     public static Role role;
 
@@ -22,7 +22,7 @@ public class API : MonoBehaviour
 
     public static LevelTime levelTime;
 
-    public static Common.Model.Adventurer m_adventurer;
+    public static Common.Model.Adventurer ownedAdventurers;
 
     public static bool isOne = true;
 

@@ -24,13 +24,13 @@ public class AdventurerRequest : Request
                 switch (operationResponse.Parameters.GetParameter<SubCode>(ParameterCode.SubCode, false))
                 {
                     case SubCode.Add:
-                        API.m_adventurer = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
+                        API.ownedAdventurers = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
                         break;
                     case SubCode.Select:
-                        API.m_adventurer = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
+                        API.ownedAdventurers = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
                         break;
                     case SubCode.Update:
-                        API.m_adventurer = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
+                        API.ownedAdventurers = operationResponse.Parameters.GetParameter<Common.Model.Adventurer>(ParameterCode.adventurers, true);
                         break;
                 }
                 break;

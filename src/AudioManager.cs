@@ -13,7 +13,7 @@ public class AudioManager : MonoBehaviour
 
     AudioSource[] sources;
 
-    int num;
+    int clipIndex;
 
     float timer;
 
@@ -27,14 +27,14 @@ public class AudioManager : MonoBehaviour
         backMusic.clip = clips[0];
         backMusic.Play();
         timer = 0;
-        num = 0;
+        clipIndex = 0;
     }
     void Update()
     {
         if (backMusic != null && backMusic.clip != null&&backMusic.isPlaying)
         {
             timer += Time.deltaTime;
-            if (timer >= clips[num].length)
+            if (timer >= clips[clipIndex].length)
             {
                 timer = 0;
                 isClipOver = true;
@@ -43,8 +43,8 @@ public class AudioManager : MonoBehaviour
         }
         if (isClipOver)
         {
-            num = Random.Range(0, 3);
-            backMusic.clip = clips[num];
+            clipIndex = Random.Range(0, 3);
+            backMusic.clip = clips[clipIndex];
             backMusic.Play();
             isClipOver = false;
         }

@@ -410,7 +410,7 @@ public class HomeManager : MonoBehaviour
                     case "Toggle1":
                         adventurerIndex = 1;
                         txt_Adventurer.text = "与逍遥一起长的伙伴，逍遥的红粉知已，世家千金，自幼博览群书，逍遥的智囊，同逍遥一起踏上冒险之旅，多年后成为武道学院的创始人。";
-                        if (API.m_adventurer.Taoyuan == 0)
+                        if (API.ownedAdventurers.Taoyuan == 0)
                         {
                             btnDiamondBuy.SetActive(true);
                             btnGoldBuy.SetActive(true);
@@ -434,7 +434,7 @@ public class HomeManager : MonoBehaviour
                     case "Toggle2":
                         adventurerIndex = 2;
                         txt_Adventurer.text = "人如其名，为人冷淡，剑术十分厉害，一直独自冒险，被逍遥热情感染，加入队伍，身份一直是谜，以剑入道，成就不在逍遥之下，徒弟问天。";
-                        if (API.m_adventurer.ColdFront == 0)
+                        if (API.ownedAdventurers.ColdFront == 0)
                         {
                             btnDiamondBuy.SetActive(true);
                             btnGoldBuy.SetActive(true);
@@ -459,7 +459,7 @@ public class HomeManager : MonoBehaviour
                     case "Toggle3":
                         adventurerIndex = 3;
                         txt_Adventurer.text = "失忆的女孩，身材火辣，为人热情，对冷锋有好感，特别喜欢红色衣服和物品，队伍中的开心果，多年后因阻止家族和人类的战争使用禁术而亡。";
-                        if (API.m_adventurer.YanFemale == 0)
+                        if (API.ownedAdventurers.YanFemale == 0)
                         {
                             btnDiamondBuy.SetActive(true);
                             btnGoldBuy.SetActive(true);
@@ -517,24 +517,24 @@ public class HomeManager : MonoBehaviour
     void BuyAdventurer(Common.Model.User user)
     {
         Common.Model.Adventurer  adventurer= new Common.Model.Adventurer();
-        adventurer.Id = API.m_adventurer.Id;
+        adventurer.Id = API.ownedAdventurers.Id;
         adventurer.User = user;
-        adventurer.Happy = API.m_adventurer.Happy;
+        adventurer.Happy = API.ownedAdventurers.Happy;
         switch (adventurerIndex)
         {
             case 1:
                 adventurer.Taoyuan = 1;
-                adventurer.ColdFront = API.m_adventurer.ColdFront;
-                adventurer.YanFemale = API.m_adventurer.YanFemale;
+                adventurer.ColdFront = API.ownedAdventurers.ColdFront;
+                adventurer.YanFemale = API.ownedAdventurers.YanFemale;
                 break;
             case 2:
-                adventurer.Taoyuan = API.m_adventurer.Taoyuan;
+                adventurer.Taoyuan = API.ownedAdventurers.Taoyuan;
                 adventurer.ColdFront = 1;
-                adventurer.YanFemale = API.m_adventurer.YanFemale;
+                adventurer.YanFemale = API.ownedAdventurers.YanFemale;
                 break;
             case 3:
-                adventurer.Taoyuan = API.m_adventurer.Taoyuan;
-                adventurer.ColdFront = API.m_adventurer.ColdFront;
+                adventurer.Taoyuan = API.ownedAdventurers.Taoyuan;
+                adventurer.ColdFront = API.ownedAdventurers.ColdFront;
                 adventurer.YanFemale = 1;
                 break;
             default:

@@ -51,7 +51,7 @@ public class LoginPanel : UnityEngine.MonoBehaviour
 
             logoManager.SaveJson(loginRequest.Username, loginRequest.Password);
 
-            API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
+            API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.userJson);
 
             logoManager.m_interface = Interface.Loading;
         }

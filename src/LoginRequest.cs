@@ -29,7 +29,7 @@ public class LoginRequest : Request
     public override void OnOperationResponse(OperationResponse operationResponse)
     {
         ReturnCode returnCode = (ReturnCode)operationResponse.ReturnCode;
-        API.dict = operationResponse.DebugMessage;
+        API.userJson = operationResponse.DebugMessage;
         if (returnCode == ReturnCode.Success)
         {
             PhotonEngine.username = Username;

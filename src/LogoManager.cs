@@ -233,7 +233,7 @@ public class LogoManager : MonoBehaviour
                 switch (API.returnCode)
                 {
                     case ReturnCode.Success:
-                        API.user = JsonMapper.ToObject<Common.Model.User>(API.dict);
+                        API.user = JsonMapper.ToObject<Common.Model.User>(API.userJson);
                         rolePanel.GetRole();
                         levelRequest.GetLevel();
                         levelTimeRequest.GetLevelTime();
@@ -265,7 +265,7 @@ public class LogoManager : MonoBehaviour
                     case ReturnCode.Success:
                         API.rename = true;
                         SaveJson(guestUsername, guestPassword);
-                        API.user = JsonMapper.ToObject<Common.Model.User>(API.dict);
+                        API.user = JsonMapper.ToObject<Common.Model.User>(API.userJson);
                         rolePanel.AddRole(API.user);
                         AddLevel(API.user);
                         AddLevelTime(API.user);

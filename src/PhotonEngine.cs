@@ -52,7 +52,7 @@ public class PhotonEngine : MonoBehaviour, IPhotonPeerListener
             // No request of this scene answers it: LogoManager reads it from API.
             API.operationCode = (OperationCode)operationResponse.OperationCode;
             API.returnCode = (ReturnCode)operationResponse.ReturnCode;
-            API.dict = operationResponse.DebugMessage;
+            API.userJson = operationResponse.DebugMessage;
         }
     }
 

@@ -59,7 +59,7 @@ public class RegisterPanel : UnityEngine.MonoBehaviour
 
             logoManager.SaveJson(loginUsernameIF.text, loginPasswordIF.text);
 
-            API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.dict);
+            API.user = LitJson.JsonMapper.ToObject<Common.Model.User>(API.userJson);
 
             rolePanel.AddRole(API.user);
 

@@ -33,7 +33,7 @@ public class RegisterRequest : Request
     public override void OnOperationResponse(OperationResponse operationResponse)
     {
         ReturnCode returnCode = (ReturnCode)operationResponse.ReturnCode;
-        API.dict = operationResponse.DebugMessage;
+        API.userJson = operationResponse.DebugMessage;
         registerPanel.OnRegisterResponse(returnCode);
     }
 }

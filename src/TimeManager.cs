@@ -144,14 +144,14 @@ public class TimeManager : MonoBehaviour {
        
 	}
 
-    public void UpdateLevelTime(Common.Model.User user, double num) {
+    public void UpdateLevelTime(Common.Model.User user, double time) {
         LevelTime levelTime = new LevelTime();
         levelTime.Id = API.levelTime.Id;
         levelTime.User = user;
         levelTime.UserName = API.role.Name;
 
-        if (num > API.levelTime.level1_0) {
-            levelTime.level1_0 = num;
+        if (time > API.levelTime.level1_0) {
+            levelTime.level1_0 = time;
         } else {
             levelTime.level1_0 = API.levelTime.level1_0;
         }
@@ -165,17 +165,17 @@ public class TimeManager : MonoBehaviour {
 
     }
 
-    public void UpdateRoleGold(Common.Model.User user, int num) {
-        Role m_role = new Role();
-        m_role.Id = API.role.Id;
-        m_role.Life = API.role.Life;
-        m_role.Gold = API.role.Gold + num;
-        m_role.Diamond = API.role.Diamond;
-        m_role.User = user;
-        m_role.Name = API.role.Name;
-        m_role.Head = API.role.Head;
+    public void UpdateRoleGold(Common.Model.User user, int gold) {
+        Role role = new Role();
+        role.Id = API.role.Id;
+        role.Life = API.role.Life;
+        role.Gold = API.role.Gold + gold;
+        role.Diamond = API.role.Diamond;
+        role.User = user;
+        role.Name = API.role.Name;
+        role.Head = API.role.Head;
 
-        roleRequest.UpdateRole(m_role);
+        roleRequest.UpdateRole(role);
     }
 
     public void OnAgainClick() {
@@ -189,16 +189,16 @@ public class TimeManager : MonoBehaviour {
     }
 
     private void UpdateRole(Common.Model.User user) {
-        Role m_role = new Role();
-        m_role.Id = API.role.Id;
-        m_role.Life = API.role.Life - 1;
-        m_role.Gold = API.role.Gold;
-        m_role.Diamond = API.role.Diamond;
-        m_role.User = user;
-        m_role.Name = API.role.Name;
-        m_role.Head = API.role.Head;
+        Role role = new Role();
+        role.Id = API.role.Id;
+        role.Life = API.role.Life - 1;
+        role.Gold = API.role.Gold;
+        role.Diamond = API.role.Diamond;
+        role.User = user;
+        role.Name = API.role.Name;
+        role.Head = API.role.Head;
 
-        roleRequest.UpdateRole(m_role);
+        roleRequest.UpdateRole(role);
     }
 
     public void OnBackClick()
@@ -241,15 +241,15 @@ public class TimeManager : MonoBehaviour {
     }
 
     private void R_UpdateRole(Common.Model.User user) {
-        Role m_role = new Role();
-        m_role.Id = API.role.Id;
-        m_role.Life = API.role.Life;
-        m_role.Gold = API.role.Gold;
-        m_role.Diamond = API.role.Diamond - 10;
-        m_role.User = user;
-        m_role.Name = API.role.Name;
-        m_role.Head = API.role.Head;
+        Role role = new Role();
+        role.Id = API.role.Id;
+        role.Life = API.role.Life;
+        role.Gold = API.role.Gold;
+        role.Diamond = API.role.Diamond - 10;
+        role.User = user;
+        role.Name = API.role.Name;
+        role.Head = API.role.Head;
 
-        roleRequest.UpdateRole(m_role);
+        roleRequest.UpdateRole(role);
     }
 }

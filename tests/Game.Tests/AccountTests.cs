@@ -105,7 +105,7 @@ namespace Tests
             Assert.Equal("dave", API.role.Name);
             Assert.NotNull(API.level);
             Assert.NotNull(API.levelTime);
-            Assert.Equal(1, API.m_adventurer.Happy);
+            Assert.Equal(1, API.ownedAdventurers.Happy);
             Assert.Equal("dave", API.user.Username);
             play.Do("wait 1.5");
             Assert.Equal("digit5", Play.Get<UnityEngine.UI.Image>("Canvas/Loading/ten").sprite.name);
