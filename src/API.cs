@@ -24,7 +24,7 @@ public class API : MonoBehaviour
 
     public static Common.Model.Adventurer ownedAdventurers;
 
-    public static bool isOne = true;
+    public static bool showAnnouncement = true;
 
     public static bool rename = false;
 }

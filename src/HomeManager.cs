@@ -82,10 +82,10 @@ public class HomeManager : MonoBehaviour
         roleRequest = GetComponent<RoleRequest>();
         adventurerRequest = GetComponent<AdventurerRequest>();
 
-        if (API.isOne == true)
+        if (API.showAnnouncement == true)
         {
             panelAnnouncement.SetActive(true);
-            API.isOne = false;
+            API.showAnnouncement = false;
         }
         btnRename.interactable = API.rename;
         panel1.SetActive(API.rename);

@@ -31,7 +31,7 @@ namespace Tests
             foreach (var type in new[] { typeof(API), typeof(PhotonEngine), typeof(PlayerControl), typeof(PlayerControl_P) })
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public))
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            API.isOne = true;
+            API.showAnnouncement = true;
             API.returnCode = Common.ReturnCode.Failed;
             AndroidJavaClass.currentActivity = new AndroidJavaObject();
             host = new GameHost(output) { server = "127.0.0.1:" + server.Port, data = data };
